@@ -1,0 +1,4 @@
+/// <summary>
+/// Values are explicit; renumbering changes the meaning of any stored integer.
+/// </summary>
+public enum AudioPickSubItemMode { Disabled = 0, Random = 1, RandomNotSameTwice = 2, Sequence = 3, SequenceWithRandomStart = 4, AllSimultaneously = 5, TwoSimultaneously = 6, StartLoopSequenceWithFirst = 7 }

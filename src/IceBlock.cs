@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 氷ブロック用
+/// </summary>
+public class IceBlock : MonoBehaviour
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Minister : BaseObject
+{
+
+	void Start ()
+	{
+	
+	}
+}
