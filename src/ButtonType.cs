@@ -14,5 +14,9 @@ public enum ButtonType {
     /// <summary>
     /// 0xff is the OR of the eight single-bit buttons, so a ninth button would not be included.
     /// </summary>
-    AllButton = 0xff
+    AllButton = 0xff,
+    /// <summary>
+    /// 攻撃中・イベント中に押せなくするボタン(全て).
+    /// </summary>
+    需要なし = AllButton
 }

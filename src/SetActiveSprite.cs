@@ -17,7 +17,7 @@ public class SetActiveSprite : MonoBehaviour {
 
 	private void SetActive(bool active){
 		// Sets alpha to 1 or 0 instead of disabling the object.
-		MyException.SetColor (target.color, active ? 1f : 0);
+		target.color = MyException.SetColor (target.color, active ? 1f : 0);
 	}
 
 }

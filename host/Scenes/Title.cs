@@ -1,0 +1,23 @@
+// The Title scene: the title with its buttons and start button, the fade, the interstitial ad, the
+// data transmission for the login count, and the AdManager.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void Title()
+    {
+        MainCamera();
+        var fade = Fade();
+        var actad = Build.Obj("ActAd").Add<ActAd>();
+        var start = Button("StartButton");
+        var title = Build.Obj("Title").Add<Title>();
+        title.Set("開発モード", global::Title.DebugMode.公開モード)
+            .Set("ステージダウンロードURL", Host.Server + "/stage")
+            .Set("button", new[] { start })
+            .Set("fade", fade)
+            .Set("actad", actad);
+        actad.target = title.gameObject;
+        Transmission();
+        Ads();
+    }
+}

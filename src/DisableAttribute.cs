@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// インスペクターで編集できないようにする
+/// </summary>
+[System.AttributeUsage(System.AttributeTargets.Field)]
+public class DisableAttribute : PropertyAttribute
+{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// LoopTextueOffsetのスクロールをloopで止められるようにしたもの
+/// </summary>
+public class TextureOffset : LoopTextueOffset
+{
+	public bool loop
+	{
+		get { return enabled; }
+		set { enabled = value; }
+	}
+}

@@ -1,0 +1,92 @@
+// Stand-in for the audio toolkit: sounds and music by name, nothing audible. Every call is logged;
+// a sound counts as playing until its clip length (from a table the host fills, 1 s by default) has
+// passed in game time, and pausing keeps a sound's remaining time.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>One sound started by AudioController.Play.</summary>
+public class AudioObject
+{
+    public readonly string audioID;
+    public readonly float clipLength;
+    public readonly float volume;
+    internal float end;            // game time at which it ends (while not paused)
+    internal float remaining = -1f; // remaining time while paused (-1: not paused)
+
+    internal AudioObject(string id, float length, float vol)
+    {
+        audioID = id; clipLength = length; volume = vol;
+        end = Time.time + length;
+    }
+
+    internal bool Done { get { return remaining < 0f && Time.time >= end; } }
+}
+
+public static class AudioController
+{
+    static readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
+    static readonly List<AudioObject> sounds = new List<AudioObject>();
+
+    /// <summary>The music playing (null when none).</summary>
+    public static string CurrentMusic { get; private set; }
+    public static bool MusicPaused { get; private set; }
+
+    /// <summary>Sets a clip's length in seconds (the host's clip table; it stays across Reset).</summary>
+    public static void SetClipLength(string name, float seconds) { lengths[name] = seconds; }
+
+    /// <summary>A fresh run: no sounds, no music.</summary>
+    public static void Reset() { sounds.Clear(); CurrentMusic = null; MusicPaused = false; }
+
+    public static AudioObject Play(string name) { return Play(name, 1f); }
+    public static AudioObject Play(string name, float volume)
+    {
+        Engine.Log("sound: " + name);
+        float length;
+        var o = new AudioObject(name, lengths.TryGetValue(name, out length) ? length : 1f, volume);
+        sounds.Add(o);
+        return o;
+    }
+
+    public static bool IsPlaying(string name)
+    {
+        sounds.RemoveAll(s => s.Done);
+        return sounds.Exists(s => s.audioID == name);
+    }
+
+    public static void Stop(string name)
+    {
+        Engine.Log("sound stop: " + name);
+        sounds.RemoveAll(s => s.audioID == name);
+    }
+
+    public static void PlayMusic(string name)
+    {
+        Engine.Log("music: " + name);
+        CurrentMusic = name;
+        MusicPaused = false;
+    }
+
+    public static void StopMusic() { StopMusic(0f); }
+    public static void StopMusic(float fadeOut)
+    {
+        Engine.Log("music stop");
+        CurrentMusic = null;
+        MusicPaused = false;
+    }
+
+    public static void PauseAll(float fadeOut)
+    {
+        Engine.Log("audio pause all");
+        sounds.RemoveAll(s => s.Done);
+        foreach (var s in sounds) if (s.remaining < 0f) s.remaining = s.end - Time.time;
+        if (CurrentMusic != null) MusicPaused = true;
+    }
+
+    public static void UnpauseAll(float fadeIn)
+    {
+        Engine.Log("audio unpause all");
+        foreach (var s in sounds)
+            if (s.remaining >= 0f) { s.end = Time.time + s.remaining; s.remaining = -1f; }
+        MusicPaused = false;
+    }
+}

@@ -1,0 +1,156 @@
+// Stand-ins for the engine's small static services: Time (fixed frames of 1/60 s), Application
+// (scene loading, data folder, URLs logged), Screen (set by the host), Debug (printed), Resources,
+// Handheld (calls logged), GUI.Label (printed when its text changes), attributes and enums.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        const float Frame = 1f / 60f;
+        static float levelStart;
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get { return Frame; } }
+        public static float fixedDeltaTime { get { return deltaTime; } }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - levelStart; } }
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        public static float maximumDeltaTime { get; set; } = 1f / 3f;
+
+        internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelStart = 0f; timeScale = 1f; frameCount = 0; }
+        internal static void Advance()
+        {
+            frameCount++;
+            realtimeSinceStartup += Frame;
+            deltaTime = Frame * timeScale;
+            time += deltaTime;
+        }
+        internal static void LevelLoaded() { levelStart = time; }
+    }
+
+    public static class Application
+    {
+        public static string loadedLevelName { get; internal set; } = string.Empty;
+        public static string persistentDataPath { get { return Engine.DataPath; } }
+        public static void LoadLevel(string name) { Engine.RequestLoad(name); }
+        public static void OpenURL(string url) { Engine.Log("open url: " + url); }
+        public static void Quit() { Engine.Log("application quit"); }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 640;
+        public static int height { get; private set; } = 960;
+        public static float dpi { get; private set; } = 320f;
+        internal static void Set(int w, int h, float d) { width = w; height = h; dpi = d; }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Engine.Log("Log: " + message); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Engine.Log("Error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogException(Exception e) { Engine.Log("Exception: " + e); }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+    }
+
+    public static class Resources
+    {
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+    }
+
+    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+
+    public static class Handheld
+    {
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { Engine.Log("handheld: indicator style " + style); }
+        public static void StartActivityIndicator() { Engine.Log("handheld: indicator on"); }
+        public static void StopActivityIndicator() { Engine.Log("handheld: indicator off"); }
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class GUIStyleState { public Color textColor; }
+
+    public class GUIStyle
+    {
+        public int fontSize;
+        public TextAnchor alignment;
+        public bool wordWrap;
+        public GUIStyleState normal = new GUIStyleState();
+    }
+
+    public static class GUI
+    {
+        static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
+        public static void Label(Rect position, string text, GUIStyle style)
+        {
+            string key = position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture);
+            if (shown.TryGetValue(key, out var old) && old == text) return;
+            shown[key] = text;
+            Engine.Log("GUI: " + text);
+        }
+        public static void Label(Rect position, string text) { Label(position, text, null); }
+    }
+
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute { }
+
+    public sealed class HideInInspector : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public abstract class PropertyAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName) { componentMenu = menuName; }
+        public string componentMenu { get; private set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            o.name = type.Name;
+            var m = type.GetMethod("OnEnable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (m != null) Messages.Invoke(o, m, null);
+            return o;
+        }
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+    }
+
+    public struct LayerMask
+    {
+        static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+        /// <summary>The host fills the layer table from the game's layer names.</summary>
+        public static void SetLayerName(int layer, string name) { names[layer] = name; }
+        public static int NameToLayer(string layerName) { foreach (var kv in names) if (kv.Value == layerName) return kv.Key; return -1; }
+        public static string LayerToName(int layer) { return names.TryGetValue(layer, out var n) ? n : string.Empty; }
+        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+    }
+}

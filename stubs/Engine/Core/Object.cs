@@ -1,0 +1,57 @@
+// Stand-in for the engine's base Object: identity, the destroyed-equals-null rule, Destroy at the end
+// of the frame, Instantiate (see Clone.cs), FindObjectOfType and DontDestroyOnLoad.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        readonly int id = ++nextId;
+        string _name = string.Empty;
+        internal bool destroyed;
+        internal bool keepOnLoad;
+
+        public virtual string name { get { return _name; } set { _name = value; } }
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() { return id; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return o != null; }
+        public override bool Equals(object o) { return o is Object u ? this == u : (o == null && destroyed); }
+        public override int GetHashCode() { return id; }
+        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { if (obj != null) Engine.QueueDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if (target == null) return;
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true; else target.keepOnLoad = true;
+        }
+
+        public static Object Instantiate(Object original) { return Clone.Instantiate(original, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Instantiate(original, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Instantiate(original, null, null); }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            return Engine.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
+        }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            return Engine.components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray<Object>();
+        }
+    }
+}

@@ -1,0 +1,79 @@
+// Stand-in for the engine's 2D physics (plain axis-aligned boxes): BoxCollider2D as a box in x,y placed
+// by its transform, OverlapPoint and Raycast against those boxes.
+using System;
+
+namespace UnityEngine
+{
+    public class Collider2D : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        [SerializeField] bool m_IsTrigger;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        [SerializeField] Vector2 m_Offset;
+        [SerializeField] Vector2 m_Size = Vector2.one;
+
+        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
+        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
+        public override Bounds bounds { get { return Shape.WorldBox(transform, new Vector3(m_Offset.x, m_Offset.y, 0f), new Vector3(m_Size.x, m_Size.y, 0f)); } }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Vector2 point { get; internal set; }
+        public float distance { get; internal set; }
+        public float fraction { get; internal set; }
+        public Collider2D collider { get; internal set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        const int DefaultRaycastLayers = ~4;
+
+        static bool Live(Component comp, int layerMask, out Collider2D c)
+        {
+            c = comp as Collider2D;
+            return c != null && !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0;
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        {
+            foreach (var comp in Engine.components)
+            {
+                if (!Live(comp, layerMask, out var c)) continue;
+                var b = c.bounds;
+                if (point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y) return c;
+            }
+            return null;
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+        /// <summary>The nearest box along the ray in x,y; a box holding the origin is hit at distance 0.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            var dir = direction.normalized;
+            var hit = default(RaycastHit2D);
+            float best = float.PositiveInfinity;
+            foreach (var comp in Engine.components)
+            {
+                if (!Live(comp, layerMask, out var c)) continue;
+                if (!Physics.Slab(c.bounds, origin, dir, 2, out float t, out _)) continue;
+                t = Math.Max(t, 0f);
+                if (t > distance || t >= best) continue;
+                best = t;
+                hit = new RaycastHit2D { point = origin + dir * t, distance = t, fraction = float.IsInfinity(distance) ? 0f : t / distance, collider = c };
+            }
+            return hit;
+        }
+    }
+}

@@ -1,0 +1,125 @@
+// Stand-in for the engine's legacy Animation: named clips with a length and events; a playing clip's
+// time advances with scaled time and each event reached calls its function on the object, as
+// SendMessage does. It plays its clip on activation when playAutomatically is set. Curves are not
+// evaluated.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName = string.Empty;
+        public float time;
+        public string stringParameter = string.Empty;
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
+        public SendMessageOptions messageOptions;
+        internal AnimationEvent Copy() { return (AnimationEvent)MemberwiseClone(); }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> list = new List<AnimationEvent>();
+        public float length { get; set; } = 1f;
+        public WrapMode wrapMode { get; set; }
+        public AnimationEvent[] events
+        {
+            get { return list.ConvertAll(e => e.Copy()).ToArray(); }
+            set { list.Clear(); foreach (var e in value) list.Add(e.Copy()); }
+        }
+        public void AddEvent(AnimationEvent evt) { list.Add(evt.Copy()); }
+        internal List<AnimationEvent> Events { get { return list; } }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        [SerializeField] AnimationClip m_Clip;
+        [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
+        public bool playAutomatically = true;
+        public WrapMode wrapMode;
+
+        AnimationClip playing;
+        float time;
+
+        public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; if (value != null && !m_Clips.Contains(value)) m_Clips.Add(value); } }
+        public bool isPlaying { get { return playing != null; } }
+        public bool IsPlaying(string name) { return playing != null && playing.name == name; }
+        public int GetClipCount() { return m_Clips.Count; }
+        public AnimationClip GetClip(string name) { return m_Clips.Find(c => c.name == name); }
+        public void AddClip(AnimationClip c, string newName) { c.name = newName; if (!m_Clips.Contains(c)) m_Clips.Add(c); }
+
+        public bool Play() { return m_Clip != null && Start(m_Clip); }
+        public bool Play(string animation)
+        {
+            var c = GetClip(animation);
+            if (c == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+                return false;
+            }
+            return Start(c);
+        }
+        bool Start(AnimationClip c)
+        {
+            if (!isActiveAndEnabled) return false;
+            playing = c;
+            time = 0f;
+            Fire(-1f, 0f);
+            return true;
+        }
+        public void Stop() { playing = null; }
+        public void Stop(string name) { if (IsPlaying(name)) playing = null; }
+
+        void OnEnable() { if (playAutomatically && m_Clip != null) Start(m_Clip); }
+        void OnDisable() { playing = null; }
+
+        void Update()
+        {
+            if (playing == null) return;
+            var c = playing;
+            float from = time;
+            time += Time.deltaTime;
+            var mode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode;
+            if (time >= c.length)
+            {
+                Fire(from, c.length);
+                if (playing != c) return;
+                if (mode == WrapMode.Loop && c.length > 0f) { time -= c.length; Fire(-1f, time); }
+                else if (mode != WrapMode.ClampForever) playing = null;
+            }
+            else Fire(from, time);
+        }
+
+        // events with from < time <= to
+        void Fire(float from, float to)
+        {
+            var c = playing;
+            foreach (var e in c.Events.ToArray())
+            {
+                if (!(e.time > from && e.time <= to)) continue;
+                bool any = false;
+                foreach (var comp in gameObject.components.ToArray())
+                {
+                    if (!(comp is Behaviour b) || b.destroyed) continue;
+                    var m = Messages.Find(b.GetType(), e.functionName, -1);
+                    if (m == null) continue;
+                    any = true;
+                    var ps = m.GetParameters();
+                    object arg = null;
+                    if (ps.Length == 1)
+                    {
+                        var t = ps[0].ParameterType;
+                        arg = t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
+                            : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+                    }
+                    Messages.Invoke(b, m, ps.Length == 1 ? new[] { arg } : null);
+                }
+                if (!any) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + c.name + "' has no receiver!");
+                if (playing != c) return;
+            }
+        }
+    }
+}

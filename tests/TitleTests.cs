@@ -1,0 +1,36 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class TitleTests
+{
+    const string Stages = "Stage01-1=80-0,0,0$0-0,0,0&Stage01-2=0-0,0,0";
+
+    [Fact]
+    public void FirstLaunchCountsLoginDownloadsStagesAndStartGoesToPrologueOnce()
+    {
+        using (var run = new Run(Stages))
+        {
+            var first = run.Host("Title", "wait:3");
+            var hash = Regex.Match(first, @"prefs hash = (\d{16})\n").Groups[1].Value;
+            Assert.NotEmpty(hash);
+            Assert.Equal(Stages, File.ReadAllText(Path.Combine(run.Data, "StageData.txt")));
+            Assert.Contains("music: タイトル", first);
+            Assert.DoesNotContain("sprite Fade", first);
+
+            var start = run.Host("Title", "wait:1", "send:Title/OnStart/StartButton", "wait:1");
+            Assert.Contains("prefs プロローグ = 1", start);
+            Assert.Matches("(scene loaded: |Level ')Prologue", start);
+
+            var again = run.Host("Title", "wait:1", "send:Title/OnStart/StartButton", "wait:1");
+            Assert.Contains("prefs hash = " + hash, again);
+            Assert.Matches("(scene loaded: |Level ')StageSelect", again);
+            Assert.Single(Regex.Matches(run.ServerLog.ToString(), "count type=日別ログインカウント"));
+
+            run.Server.Stop();
+            var offline = run.Host("Title", "wait:2");
+            Assert.Contains("music: タイトル", offline);
+            Assert.Equal(Stages, File.ReadAllText(Path.Combine(run.Data, "StageData.txt")));
+        }
+    }
+}
