@@ -35,11 +35,14 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] bool m_IsTrigger;
+        internal BoxCache cache;   // the box the physics step last computed (see Physics.cs)
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
         /// <summary>The world axis-aligned box of the collider.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        internal virtual Vector3 ShapeA { get { return Vector3.zero; } }   // what the box depends on besides
+        internal virtual Vector3 ShapeB { get { return Vector3.zero; } }   // the transforms
         /// <summary>The Rigidbody on this object or its nearest ancestor.</summary>
         public Rigidbody attachedRigidbody
         {
@@ -63,6 +66,8 @@ namespace UnityEngine
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
         public override Bounds bounds { get { return Shape.WorldBox(transform, m_Center, m_Size); } }
+        internal override Vector3 ShapeA { get { return m_Center; } }
+        internal override Vector3 ShapeB { get { return m_Size; } }
     }
 
     /// <summary>A sphere taken as the cube around it.</summary>
@@ -83,6 +88,8 @@ namespace UnityEngine
                 return new Bounds(transform.TransformPoint(m_Center), new Vector3(side, side, side));
             }
         }
+        internal override Vector3 ShapeA { get { return m_Center; } }
+        internal override Vector3 ShapeB { get { return new Vector3(m_Radius, 0f, 0f); } }
     }
 
     public struct ContactPoint

@@ -17,7 +17,7 @@ namespace UnityEngine
         {
             public Collider c; public Rigidbody rb;
             public readonly float[] lo = new float[3], hi = new float[3];
-            public void Update() { var b = c.bounds; Vector3 l = b.min, h = b.max; for (int i = 0; i < 3; i++) { lo[i] = l[i]; hi[i] = h[i]; } }
+            public void Update() { var b = BoxCache.Of(c); Vector3 l = b.min, h = b.max; for (int i = 0; i < 3; i++) { lo[i] = l[i]; hi[i] = h[i]; } }
         }
         class Pair { public Collider a, b; public bool trigger; }
 
@@ -200,7 +200,7 @@ namespace UnityEngine
         // the boxes) and the normal from the other box toward this one
         static Collision Hit(Collider me, Collider other)
         {
-            Bounds a = me.bounds, b = other.bounds;
+            Bounds a = BoxCache.Of(me), b = BoxCache.Of(other);
             int axis = Overlap(a, b, 0) < Overlap(a, b, 1) ? 0 : 1;
             var normal = Vector3.zero;
             normal[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f;
@@ -229,7 +229,7 @@ namespace UnityEngine
             {
                 if (!(comp is Collider c) || c.destroyed || !c.enabled || !c.gameObject.activeInHierarchy) continue;
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (!Slab(c.bounds, origin, dir, 3, out float t, out int axis) || t < 0f || t > limit || t >= best) continue;
+                if (!Slab(BoxCache.Of(c), origin, dir, 3, out float t, out int axis) || t < 0f || t > limit || t >= best) continue;
                 best = t;
                 var n = Vector3.zero;
                 n[axis] = dir[axis] > 0f ? -1f : 1f;
@@ -260,6 +260,43 @@ namespace UnityEngine
                 exit = Math.Min(exit, t2);
             }
             return enter <= exit && exit >= 0f;
+        }
+    }
+
+    /// <summary>A collider's world box, computed again only when its shape or a transform on its way
+    /// to the root (local position, rotation, scale or parent) has changed.</summary>
+    internal sealed class BoxCache
+    {
+        Bounds box;
+        Vector3 shapeA, shapeB;
+        readonly List<Transform> chain = new List<Transform>();
+        readonly List<Vector3> positions = new List<Vector3>(), scales = new List<Vector3>();
+        readonly List<Quaternion> rotations = new List<Quaternion>();
+
+        internal static Bounds Of(Collider c)
+        {
+            var k = c.cache ?? (c.cache = new BoxCache());
+            if (!k.Valid(c))
+            {
+                k.chain.Clear(); k.positions.Clear(); k.rotations.Clear(); k.scales.Clear();
+                for (var t = c.transform; t != null; t = t.parent)
+                {
+                    k.chain.Add(t); k.positions.Add(t.localPosition); k.rotations.Add(t.localRotation); k.scales.Add(t.localScale);
+                }
+                k.shapeA = c.ShapeA; k.shapeB = c.ShapeB;
+                k.box = c.bounds;
+            }
+            return k.box;
+        }
+
+        bool Valid(Collider c)
+        {
+            if (chain.Count == 0 || !c.ShapeA.Equals(shapeA) || !c.ShapeB.Equals(shapeB)) return false;
+            int i = 0;
+            for (var t = c.transform; t != null; t = t.parent, i++)
+                if (i >= chain.Count || !ReferenceEquals(chain[i], t) || !t.localPosition.Equals(positions[i])
+                    || !t.localRotation.Equals(rotations[i]) || !t.localScale.Equals(scales[i])) return false;
+            return i == chain.Count;
         }
     }
 }
