@@ -64,7 +64,7 @@ public static class Host
     static void Act(string action, TextWriter output)
     {
         int colon = action.IndexOf(':');
-        string kind = action.Substring(0, colon), arg = action.Substring(colon + 1);
+        string kind = colon < 0 ? action : action.Substring(0, colon), arg = action.Substring(colon + 1);
         string key = arg.Split('=')[0], value = arg.Contains("=") ? arg.Substring(arg.IndexOf('=') + 1) : string.Empty;
         switch (kind)
         {
@@ -133,6 +133,7 @@ public static class Host
         if (t == typeof(int)) return int.Parse(s);
         if (t == typeof(float)) return float.Parse(s, CultureInfo.InvariantCulture);
         if (t == typeof(bool)) return bool.Parse(s);
+        if (t.IsEnum) return Enum.Parse(t, s);
         var go = Build.FindAny(s);
         if (go == null) throw new ArgumentException("no object named " + s);
         return t == typeof(GameObject) ? go : (object)go.GetComponent(t);

@@ -79,4 +79,16 @@ public static partial class Scenes
     {
         return Build.Obj("AdManager").Add<AdManager>();
     }
+
+    /// <summary>The Controller with its eight buttons (Left, Right, ...) and base sprite, under an anchor.</summary>
+    static Controller Pad()
+    {
+        var pad = Build.Obj("Controller", Build.Obj("Anchor").Add<UIAnchor>().gameObject).Add<Controller>();
+        pad.ui_button = new Controller.UIButtonGroup();
+        foreach (var (n, f) in new[] { ("Left", "left"), ("Right", "right"), ("Pause", "pause"), ("Attack", "attack"), ("Magic", "magic"),
+            ("Jump", "jump"), ("MagicLeft", "magicleft"), ("MagicRight", "magicrhight") })
+            pad.ui_button.Set("_" + f + "button", Button(n, pad.gameObject));
+        pad.ngui_sprite = Build.Obj("Base", pad.gameObject).Add<UISprite>().Set("height", 80);
+        return pad;
+    }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the engine's legacy Animation: named clips with a length and events; a playing clip's
 // time advances with scaled time and each event reached calls its function on the object, as
-// SendMessage does. It plays its clip on activation when playAutomatically is set. Curves are not
-// evaluated.
+// SendMessage does. It plays its clip on activation when playAutomatically is set. Curves set with
+// SetCurve (linear between keys) write their component's field by name; a bool is on above 0.5.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,9 +20,31 @@ namespace UnityEngine
         internal AnimationEvent Copy() { return (AnimationEvent)MemberwiseClone(); }
     }
 
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public float Evaluate(float t)
+        {
+            int i = 0;
+            while (i < keys.Length && keys[i].time < t) i++;
+            if (i == 0 || i == keys.Length) return keys[i == 0 ? 0 : i - 1].value;
+            Keyframe a = keys[i - 1], b = keys[i];
+            return a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
+        }
+    }
+
     public sealed class AnimationClip : Object
     {
         readonly List<AnimationEvent> list = new List<AnimationEvent>();
+        internal readonly List<(string path, System.Type type, string property, AnimationCurve curve)> curves = new List<(string, System.Type, string, AnimationCurve)>();
+        public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) { curves.Add((relativePath, type, propertyName, curve)); }
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         public AnimationEvent[] events
@@ -51,7 +73,7 @@ namespace UnityEngine
         public AnimationClip GetClip(string name) { return m_Clips.Find(c => c.name == name); }
         public void AddClip(AnimationClip c, string newName) { c.name = newName; if (!m_Clips.Contains(c)) m_Clips.Add(c); }
 
-        public bool Play() { return m_Clip != null && Start(m_Clip); }
+        public bool Play() { return m_Clip != null && Begin(m_Clip); }
         public bool Play(string animation)
         {
             var c = GetClip(animation);
@@ -60,20 +82,21 @@ namespace UnityEngine
                 Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
                 return false;
             }
-            return Start(c);
+            return Begin(c);
         }
-        bool Start(AnimationClip c)
+        bool Begin(AnimationClip c)
         {
             if (!isActiveAndEnabled) return false;
             playing = c;
             time = 0f;
+            Sample(c, 0f);
             Fire(-1f, 0f);
             return true;
         }
         public void Stop() { playing = null; }
         public void Stop(string name) { if (IsPlaying(name)) playing = null; }
 
-        void OnEnable() { if (playAutomatically && m_Clip != null) Start(m_Clip); }
+        void OnEnable() { if (playAutomatically && m_Clip != null) Begin(m_Clip); }
         void OnDisable() { playing = null; }
 
         void Update()
@@ -83,6 +106,7 @@ namespace UnityEngine
             float from = time;
             time += Time.deltaTime;
             var mode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode;
+            Sample(c, Mathf.Min(time, c.length));
             if (time >= c.length)
             {
                 Fire(from, c.length);
@@ -91,6 +115,21 @@ namespace UnityEngine
                 else if (mode != WrapMode.ClampForever) playing = null;
             }
             else Fire(from, time);
+        }
+
+        void Sample(AnimationClip c, float t)
+        {
+            foreach (var k in c.curves)
+            {
+                var target = k.path == string.Empty ? transform : transform.Find(k.path);
+                var comp = target == null ? null : target.gameObject.GetComponent(k.type);
+                System.Reflection.FieldInfo f = null;
+                for (var ty = comp?.GetType(); ty != null && f == null; ty = ty.BaseType)
+                    f = ty.GetField(k.property, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f == null) continue;
+                float v = k.curve.Evaluate(t);
+                f.SetValue(comp, f.FieldType == typeof(bool) ? (object)(v > 0.5f) : v);
+            }
         }
 
         // events with from < time <= to
