@@ -20,11 +20,11 @@ public class TitleTests
 
             var start = run.Host("Title", "wait:1", "send:Title/OnStart/StartButton", "wait:1");
             Assert.Contains("prefs プロローグ = 1", start);
-            Assert.Matches("(scene loaded: |Level ')Prologue", start);
+            Assert.Contains("scene loaded: Prologue", start);
 
             var again = run.Host("Title", "wait:1", "send:Title/OnStart/StartButton", "wait:1");
             Assert.Contains("prefs hash = " + hash, again);
-            Assert.Matches("(scene loaded: |Level ')StageSelect", again);
+            Assert.Contains("scene loaded: StageSelect", again);
             Assert.Single(Regex.Matches(run.ServerLog.ToString(), "count type=日別ログインカウント"));
 
             run.Server.Stop();
