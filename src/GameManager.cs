@@ -82,6 +82,7 @@ public class GameManager : Singleton<GameManager>
 		Invoke("showad", 0.5f);
 		stage.Init();
 		player.Init();
+		Session.SetInt("ダメージカウント", 0);
 		StartCoroutine("GameStart");
 	}
 	

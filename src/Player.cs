@@ -537,8 +537,8 @@ public class Player : BaseObject
                     //攻撃中、魔法ボタンを押さないようにする
                     //イベント中もけんを出さないようにする
                     Controller.ButtonActive &= ~ButtonType.需要なし;
-                    // The timer turns off here and turns on again when the 魔王 clip completes,
-                    // which pairs each start of Change with one toggle.
+                    // The timer turns off here and turns on again when the next transformation
+                    // completes.
                     change_timer = !change_timer;
                     change_addtime = 0;
                     PauseManager.Pause = true;
@@ -729,6 +729,7 @@ public class Player : BaseObject
             this.flags |= Flag.Damage;
             this.player.AnimationPlay("魔王ダメージ");
             NGUIManager.HP -= damage_value;
+            Session.SetInt("ダメージカウント", Session.GetInt("ダメージカウント", 0) + 1);
             if(NGUIManager.HP > 0)	
             {
                 this.Flashing();
@@ -848,9 +849,9 @@ public class Player : BaseObject
         }
         else if(clip.name == change + "魔王")
         {
-            // This toggles both the timer and the Change flag once per transform or revert,
-            // keeping the two in step.
-            change_timer = !change_timer;
+            // The timer runs while transformed: on when the transformation completes, off when
+            // the revert completes.
+            change_timer = !MyException.HasFlag(this.flags, Flag.Change);
             if(!MyException.HasFlag(this.flags, Flag.Change))
             {
                 // 変身したとき

@@ -100,12 +100,12 @@ namespace UnityEngine
         public Collider otherCollider { get; internal set; }
     }
 
-    /// <summary>What OnCollisionEnter/Stay/Exit receive: the other side and the contact.</summary>
+    /// <summary>What OnCollisionEnter/Stay/Exit receive: the other side (gameObject and transform are its body's when it has one) and the contact.</summary>
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
         public Vector3 relativeVelocity { get; internal set; }
