@@ -77,7 +77,8 @@ public class UIInput : MonoBehaviour
 public class UIPopupList : MonoBehaviour
 {
     public List<string> items = new List<string>();
-    public string value = string.Empty;
+    /// <summary>The chosen item (a property, as in the toolkit: the host picks one with send:LIST/set_value/ITEM).</summary>
+    public string value { get; set; } = string.Empty;
 }
 
 /// <summary>Lays out its active children in order, in rows of maxPerLine (0: one row), by localPosition.</summary>
