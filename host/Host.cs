@@ -1,7 +1,7 @@
 // The host: stands in for the engine's player and the scene files. It registers a builder per scene,
 // loads the scene named on the command line, runs the actions in order and ends with a dump.
-//   Host [--data DIR] [--server URL] [--screen WxH] [--dpi N] [--app game|editor] [SET...] SCENE ACTION...
-// Actions: wait:SECONDS  send:OBJECT/METHOD[/ARG]  touch:X,Y,PHASE  int:KEY=V  float:KEY=V  str:KEY=V
+//   Host [--data DIR] [--server URL] [--screen WxH] [--dpi N] [--app game|editor] [--debug] [--actad] [SET...] SCENE ACTION...
+// Actions: wait:SECONDS  send:OBJECT/METHOD[/ARG...]  touch:X,Y,PHASE  int:KEY=V  float:KEY=V  str:KEY=V
 //          session:KEY=V  app:pause  app:resume  dump
 // Set actions (int/float/str/session) given before SCENE run before it loads.
 using System;
@@ -18,6 +18,8 @@ public static class Host
     public static string Server = "http://127.0.0.1:8080";
     /// <summary>Which build the Game scene is made for (GameManager.アプリ種類).</summary>
     public static GameManager.Type App = GameManager.Type.ゲーム;
+    /// <summary>A debug build (AdManager.DebugMode), and whether the title's ActAd has an ad to show.</summary>
+    public static bool DebugBuild, ActAd;
 
     public static int Run(string[] args, TextWriter output)
     {
@@ -26,6 +28,7 @@ public static class Host
         float dpi = 320f;
         Server = "http://127.0.0.1:8080";
         App = GameManager.Type.ゲーム;
+        DebugBuild = ActAd = false;
         var before = new List<string>();
         var actions = new List<string>();
         for (int i = 0; i < args.Length; i++)
@@ -36,12 +39,14 @@ public static class Host
             else if (a == "--screen") { var wh = args[++i].Split('x'); width = int.Parse(wh[0]); height = int.Parse(wh[1]); }
             else if (a == "--dpi") dpi = float.Parse(args[++i], CultureInfo.InvariantCulture);
             else if (a == "--app") App = args[++i] == "editor" ? GameManager.Type.エディタ : GameManager.Type.ゲーム;
+            else if (a == "--debug") DebugBuild = true;
+            else if (a == "--actad") ActAd = true;
             else if (scene == null && !a.Contains(":")) scene = a;
             else (scene == null ? before : actions).Add(a);
         }
         if (scene == null)
         {
-            output.WriteLine("usage: Host [--data DIR] [--server URL] [--screen WxH] [--dpi N] [--app game|editor] [SET...] SCENE ACTION...");
+            output.WriteLine("usage: Host [--data DIR] [--server URL] [--screen WxH] [--dpi N] [--app game|editor] [--debug] [--actad] [SET...] SCENE ACTION...");
             return 2;
         }
 
@@ -95,33 +100,34 @@ public static class Host
         }
     }
 
-    /// <summary>What a tap on a UI button or an animation event does: calls METHOD on OBJECT's behaviour.</summary>
+    /// <summary>What a tap on a UI button or an animation event does: calls METHOD (or its static form) on every
+    /// behaviour of OBJECT that has it, as SendMessage does; ARGs fill the parameters in order, optional ones
+    /// left out take their defaults; a returned value is printed.</summary>
     static void Send(string arg)
     {
         var parts = arg.Split('/');
         var go = GameObject.Find(parts[0]);
         if (go == null) { Debug.LogError("send: no active object " + parts[0]); return; }
         Engine.Log("send: " + arg);
+        bool found = false;
         foreach (var c in go.GetComponents<MonoBehaviour>())
         {
-            var m = FindMethod(c.GetType(), parts[1]);
+            var m = FindMethod(c.GetType(), parts[1], parts.Length - 2);
             if (m == null) continue;
-            var ps = m.GetParameters();
-            object[] values = null;
-            if (ps.Length == 1) values = new[] { parts.Length > 2 ? Convert(parts[2], ps[0].ParameterType) : null };
-            try { m.Invoke(c, values); }
+            found = true;
+            var values = m.GetParameters().Select((p, i) => i + 2 < parts.Length ? Convert(parts[i + 2], p.ParameterType) : p.IsOptional ? p.DefaultValue : null).ToArray();
+            try { if (m.Invoke(c, values) is IConvertible r) Engine.Log("returned: " + r); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-            return;
         }
-        Debug.LogError("send: " + parts[0] + " has no method " + parts[1]);
+        if (!found) Debug.LogError("send: " + parts[0] + " has no method " + parts[1]);
     }
 
-    static MethodInfo FindMethod(Type t, string name)
+    static MethodInfo FindMethod(Type t, string name, int args)
     {
         for (; t != null; t = t.BaseType)
         {
-            var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+            var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .FirstOrDefault(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= Math.Max(args, 1) && (args <= 1 || x.GetParameters().Length >= args));
             if (m != null) return m;
         }
         return null;
@@ -130,6 +136,7 @@ public static class Host
     static object Convert(string s, Type t)
     {
         if (t == typeof(string)) return s;
+        if (t == typeof(Action)) return (Action)(() => Engine.Log("callback: " + s));
         if (t == typeof(int)) return int.Parse(s);
         if (t == typeof(float)) return float.Parse(s, CultureInfo.InvariantCulture);
         if (t == typeof(bool)) return bool.Parse(s);
@@ -165,7 +172,7 @@ public static class Host
         if (sprite != null && go.renderer.enabled) output.WriteLine("sprite " + path + " = " + sprite.GetCurrentSpriteDef().name + Alpha(sprite.color));
         var button = go.GetComponent<UIButton>();
         if (button != null) output.WriteLine("button " + path + (button.isEnabled ? " on" : " off"));
-        if (Build.Tracked.Contains(go)) output.WriteLine("position " + path + " = " + Show(t.position));
+        if (Build.Tracked.Contains(go) || go.GetComponent<EnemyBase>() != null || go.GetComponent<SmoleCoin>() != null) output.WriteLine("position " + path + " = " + Show(t.position));
         foreach (Transform c in t) DumpObject(c, path + "/" + c.name, output);
     }
 

@@ -13,7 +13,7 @@ public static partial class Scenes
     /// <summary>The block ids (BlockStorage.ブロックの種類[0].Block[id]; the map editor's sprite ブロックNN is the
     /// same id) and how each prefab is made; the enemies add theirs here. Gimmick ids are listed in
     /// src/Settings/StageSetting.json.</summary>
-    static readonly Dictionary<int, Action<GameObject>> Blocks = new Dictionary<int, Action<GameObject>>
+    static readonly Dictionary<int, Action<GameObject>> Blocks = WithEnemies(new Dictionary<int, Action<GameObject>>
     {
         [0] = g => Empty(g, BlockEmpty.Type.空),
         [80] = g => Empty(g, BlockEmpty.Type.空),
@@ -35,7 +35,7 @@ public static partial class Scenes
         [24] = GoalCell,
         [25] = g => Floor(g, MovingFloor.MoveDir.上下),
         [26] = g => Floor(g, MovingFloor.MoveDir.左右),
-    };
+    });
 
     static tk2dSpriteCollectionData blockSprites;
 
@@ -78,14 +78,15 @@ public static partial class Scenes
         var manager = Build.Obj("GameManager");
         var panel = Build.Inactive(Build.Obj("PausePanel"));
         manager.Add<PauseManager>().Set("pause", panel).Set("button", new[] { Button("Resume", panel), Button("StageSelect", panel) });
+        OptionWindow(panel);
         var game = manager.Add<GameManager>();
         game.アプリ種類 = Host.App;
         game.fade = Fade();
         game.player = player;
         Pad();
         Build.Obj("ObjectPool").Add<ObjectPool>();
-        Build.Obj("ImobileInterstitial").Add<AdsImobile>();
-        Ads();
+        Ads(banner: true, icon: true);
+        Layout();
     }
 
     /// <summary>The player: body box, foot, checks, view camera, effects, ten swords and two canes, clips.</summary>
@@ -144,7 +145,7 @@ public static partial class Scenes
         Sprite(fire, Sprites("火球"), "火球");
         Box(fire, 64f, 32f, true);
         fire.Add<Rigidbody>().isKinematic = true;
-        fire.Add<MagicFire>().speed = 320f;
+        fire.Add<MagicFire>().Set("power", 2).speed = 320f;
         var caneFire = Weapon("Cane0", magic, canes, "火杖", Build.Clip("魔法", 0.4f, magicClip)).Add<CaneFire>();
         caneFire.fire = fire;
         var caneIce = Weapon("Cane1", magic, canes, "氷杖", Build.Clip("魔法", 0.4f, magicClip)).Add<CaneIce>();

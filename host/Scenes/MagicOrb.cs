@@ -46,6 +46,6 @@ public static partial class Scenes
         manager.fade = Fade();
         manager.gameObject.Anim(false, Build.Clip("オーブ", 6f, (1.5f, "OrbAnimationCompletesd"), (6f, "TextAnimationCompletesd")));
         box.Add<MagicOrbBox>().manager = manager;
-        Ads();
+        Ads(banner: true);
     }
 }

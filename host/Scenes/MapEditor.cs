@@ -53,6 +53,7 @@ public static partial class Scenes
         fade.blackTexture = Fade();
         fade.blackTexture.gameObject.SetActive(false);
         Build.Obj("EditorToPlay").Add<EditorToPlay>().gameObject.Add<UIButton>();
+        EditorParts(editor);
     }
 
     static string BlockSprite(int id) { return "ブロック" + id.ToString("d2"); }

@@ -43,10 +43,12 @@ public static partial class Scenes
             .Set("blowoff_magick", Sprite(Build.Inactive(Build.Obj("Blowoff", op2)), Sprites("カエレポート"), "カエレポート").gameObject)
             .Set("window_pos", new[] { Build.Obj("WindowPos0", null, 320, 200).transform, Build.Obj("WindowPos1", null, 320, 760).transform });
         Build.Tracked.Add(window);
+        Blink(op.attention);
         Button("SkipButton");
         Build.Obj("Devil").Add<Devil>().Set("devil", devil).Set("attention", op.attention).Set("text_window", op.text_window)
             .Set("name_label", name).Set("text_label", op.text_label);
-        Ads();
+        Ads(banner: true);
+        BannerUp("SkipButton");
     }
 
     /// <summary>A sprite with a frame animator; each clip (name, frames, fps, once) shows the sprite of its name.</summary>

@@ -22,6 +22,9 @@ public static partial class Scenes
             cleartime = Label("ClearTime", clear), score = Label("Score", clear), rank = Label("Rank", clear),
             stop_label = Label("StopLabel", over),
         };
-        Ads();
+        ResultParts(result);
+        Ads(true, true, true);
+        Layout();
+        BottomButtons();
     }
 }

@@ -74,16 +74,12 @@ public static partial class Scenes
         return d;
     }
 
-    /// <summary>The scene's AdManager with the switches of a release build.</summary>
-    static AdManager Ads()
-    {
-        return Build.Obj("AdManager").Add<AdManager>();
-    }
-
     /// <summary>The Controller with its eight buttons (Left, Right, ...) and base sprite, under an anchor.</summary>
     static Controller Pad()
     {
-        var pad = Build.Obj("Controller", Build.Obj("Anchor").Add<UIAnchor>().gameObject).Add<Controller>();
+        var anchor = Build.Obj("Anchor");
+        Build.Tracked.Add(anchor);
+        var pad = Build.Obj("Controller", anchor.Add<UIAnchor>().gameObject).Add<Controller>();
         pad.ui_button = new Controller.UIButtonGroup();
         foreach (var (n, f) in new[] { ("Left", "left"), ("Right", "right"), ("Pause", "pause"), ("Attack", "attack"), ("Magic", "magic"),
             ("Jump", "jump"), ("MagicLeft", "magicleft"), ("MagicRight", "magicrhight") })

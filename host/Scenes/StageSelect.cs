@@ -1,7 +1,7 @@
 // The StageSelect scene: the map (two pages of stages with their arrow buttons, unlock sprites and
 // appear effects, the level panel, the player marker, the map fade), the weapon shop, the ranking
 // rows and name entry, the review, tutorial and hint panels, the seas, the total coins, the fade,
-// the interstitial, the data transmission for the counts and the AdManager.
+// the data transmission for the counts and the ads.
 using System.Linq;
 using UnityEngine;
 using S = StageSelect;
@@ -26,8 +26,8 @@ public static partial class Scenes
         }
 
         MainCamera();
-        Ads();
-        Build.Obj("ImobileInterstitial").Add<AdsImobile>();
+        Ads(banner: true, icon: true);
+        Layout();
         Transmission();
         var s = Build.Obj("StageSelect").Add<S>();
         s.RankingURL = Host.Server + "/ranking/" + rows;

@@ -1,5 +1,5 @@
-// The Title scene: the title with its buttons and start button, the fade, the interstitial ad, the
-// data transmission for the login count, and the AdManager.
+// The Title scene: the title with its buttons and start button, the fade, the interstitial ad (shown
+// when the host is started with --actad), the data transmission for the login count, and the ads.
 using UnityEngine;
 
 public static partial class Scenes
@@ -17,7 +17,10 @@ public static partial class Scenes
             .Set("fade", fade)
             .Set("actad", actad);
         actad.target = title.gameObject;
+        actad.available = Host.ActAd;
         Transmission();
-        Ads();
+        Ads(banner: true);
+        Layout();
+        TitleAds();
     }
 }

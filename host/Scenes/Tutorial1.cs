@@ -30,6 +30,6 @@ public static partial class Scenes
             .Set("slime_damage", Sprite(Build.Inactive(Build.Obj("SlimeDamage", slime.gameObject)), Sprites("ダメージ"), "ダメージ"))
             .Set("item", Sprite(Build.Inactive(Build.Obj("Item")), Sprites("ブロック14", "ブロック15", "ブロック16"), "ブロック14"));
         Button("SkipButton");
-        Ads();
+        Ads(banner: true);
     }
 }

@@ -24,6 +24,6 @@ public static partial class Scenes
             .Set("antique_shop", shop).Set("weapon", weapon).Set("weapon_window", weaponWindow)
             .Set("weapon_window_pos", Build.Obj("WeaponWindowPos", null, 320, 480).transform);
         Button("SkipButton");
-        Ads();
+        Ads(banner: true);
     }
 }

@@ -90,6 +90,7 @@ namespace UnityEngine
     public static class GUI
     {
         static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
+        internal static void Reset() { shown.Clear(); }
         public static void Label(Rect position, string text, GUIStyle style)
         {
             string key = position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture);

@@ -44,6 +44,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Physics.Reset();
+            GUI.Reset();
             Application.loadedLevelName = string.Empty;
             PlayerPrefs.Load();
         }

@@ -1,7 +1,8 @@
 // Stand-in for the engine's physics (plain axis-aligned boxes). Each fixed step every dynamic body
 // falls by gravity, moves axis by axis (x, y, then z unresolved) and is pushed out of the solid boxes
 // it moved into; then the touching pairs get OnCollisionEnter/Stay/Exit or OnTriggerEnter/Stay/Exit on
-// both sides. Linecast and Raycast test the segment or ray against the collider boxes.
+// both sides; a body resting on a solid is slowed by friction. Linecast and Raycast test the segment
+// or ray against the collider boxes.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         const float Skin = 0.01f;   // a resting body keeps touching what it rests on
         const float Eps = 0.001f;   // overlaps up to this are touching, not penetrating
+        const float Friction = 0.6f; // the default material's: slows a body resting on a solid
 
         class Entry
         {
@@ -103,6 +105,7 @@ namespace UnityEngine
                 if (s == 0f) continue;
                 Shift(t, a, s, carried);
                 if (s * v[a] < 0f) v[a] = 0f;
+                if (a == 1 && s > 0f) v.x = Mathf.MoveTowards(v.x, 0f, Friction * Math.Abs(gravity.y) * dt);
             }
             rb.velocity = v;
         }

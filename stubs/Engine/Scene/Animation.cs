@@ -1,7 +1,8 @@
 // Stand-in for the engine's legacy Animation: named clips with a length and events; a playing clip's
 // time advances with scaled time and each event reached calls its function on the object, as
 // SendMessage does. It plays its clip on activation when playAutomatically is set. Curves set with
-// SetCurve (linear between keys) write their component's field by name; a bool is on above 0.5.
+// SetCurve (linear between keys) write their component's field by name ("field.member" for a member
+// of a struct field, as "color.a"); a bool is on above 0.5.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -123,12 +124,15 @@ namespace UnityEngine
             {
                 var target = k.path == string.Empty ? transform : transform.Find(k.path);
                 var comp = target == null ? null : target.gameObject.GetComponent(k.type);
+                var names = k.property.Split('.');
                 System.Reflection.FieldInfo f = null;
                 for (var ty = comp?.GetType(); ty != null && f == null; ty = ty.BaseType)
-                    f = ty.GetField(k.property, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                    f = ty.GetField(names[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
                 if (f == null) continue;
                 float v = k.curve.Evaluate(t);
-                f.SetValue(comp, f.FieldType == typeof(bool) ? (object)(v > 0.5f) : v);
+                object value = f.FieldType == typeof(bool) ? (object)(v > 0.5f) : v;
+                if (names.Length > 1) { value = f.GetValue(comp); value.GetType().GetField(names[1]).SetValue(value, v); }
+                f.SetValue(comp, value);
             }
         }
 
