@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AnimationObj2D
 {
-    public GameObject CacheGameObject { get; private set; }
     public Transform CacheTransform { get; private set; }
     public tk2dSpriteAnimator Animation2D { get; private set; }
     public tk2dSprite Sprite2D { get; private set; }
@@ -18,7 +17,6 @@ public class AnimationObj2D
 
     public AnimationObj2D(GameObject obj)
     {
-        CacheGameObject = obj;
         CacheTransform = obj.transform;
         Animation2D = obj.GetComponent<tk2dSpriteAnimator>();
         Sprite2D = obj.GetComponent<tk2dSprite>();

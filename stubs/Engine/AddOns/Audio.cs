@@ -1,6 +1,6 @@
 // Stand-in for the audio toolkit: sounds and music by name, nothing audible. Every call is logged;
-// a sound counts as playing until its clip length (from a table the host fills, 1 s by default) has
-// passed in game time, and pausing keeps a sound's remaining time.
+// a sound counts as playing until its clip length (1 s) has passed in game time, and pausing keeps a
+// sound's remaining time.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,15 +24,11 @@ public class AudioObject
 
 public static class AudioController
 {
-    static readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
     static readonly List<AudioObject> sounds = new List<AudioObject>();
 
     /// <summary>The music playing (null when none).</summary>
     public static string CurrentMusic { get; private set; }
     public static bool MusicPaused { get; private set; }
-
-    /// <summary>Sets a clip's length in seconds (the host's clip table; it stays across Reset).</summary>
-    public static void SetClipLength(string name, float seconds) { lengths[name] = seconds; }
 
     /// <summary>A fresh run: no sounds, no music.</summary>
     public static void Reset() { sounds.Clear(); CurrentMusic = null; MusicPaused = false; }
@@ -41,8 +37,7 @@ public static class AudioController
     public static AudioObject Play(string name, float volume)
     {
         Engine.Log("sound: " + name);
-        float length;
-        var o = new AudioObject(name, lengths.TryGetValue(name, out length) ? length : 1f, volume);
+        var o = new AudioObject(name, 1f, volume);
         sounds.Add(o);
         return o;
     }

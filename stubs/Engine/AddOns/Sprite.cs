@@ -17,7 +17,6 @@ public class tk2dSpriteCollectionData : UnityEngine.Object
 {
     public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
-    public tk2dSpriteCollectionData() { }
     /// <summary>A collection of the given sprite names, each 64x64 pixels.</summary>
     public tk2dSpriteCollectionData(params string[] names)
     {
@@ -43,7 +42,6 @@ public class tk2dSprite : MonoBehaviour, ISized
     [SerializeField] Vector3 _scale = Vector3.one;
 
     public tk2dSpriteCollectionData Collection { get { return collection; } set { collection = value; } }
-    public int spriteId { get { return _spriteId; } set { SetSprite(value); } }
     public Color color { get { return _color; } set { _color = value; } }
     public Vector3 scale { get { return _scale; } set { _scale = value; } }
 
@@ -56,19 +54,11 @@ public class tk2dSprite : MonoBehaviour, ISized
         return true;
     }
 
-    public void SetSprite(int newSpriteId)
-    {
-        if (collection == null || collection.Get(newSpriteId) == null)
-            Debug.LogWarning("tk2dSprite " + name + ": no sprite id " + newSpriteId);
-        else _spriteId = newSpriteId;
-    }
-
     /// <summary>The definition of the sprite shown (null without a collection).</summary>
     public tk2dSpriteDefinition GetCurrentSpriteDef() { return collection == null ? null : collection.Get(_spriteId); }
 
     /// <summary>Local bounds: centred on the object, the sprite's size times scale.</summary>
     public Bounds GetUntrimmedBounds() { return new Bounds(Vector3.zero, LocalSize); }
-    public Bounds GetBounds() { return GetUntrimmedBounds(); }
 
     Vector3 LocalSize
     {
@@ -146,8 +136,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     {
         get { return Library != null && Library.clips != null && DefaultClipId >= 0 && DefaultClipId < Library.clips.Length ? Library.clips[DefaultClipId] : null; }
     }
-    public tk2dSpriteAnimationClip CurrentClip { get { return currentClip; } }
-    public bool Playing { get { return playing; } }
 
     void Start()
     {
@@ -176,7 +164,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     }
 
     public bool IsPlaying(string name) { return playing && currentClip != null && currentClip.name == name; }
-    public bool IsPlaying(tk2dSpriteAnimationClip clip) { return playing && clip != null && currentClip == clip; }
 
     public void Stop() { playing = false; generation++; }
 

@@ -38,7 +38,6 @@ public class UIWidget : MonoBehaviour
     public int width = 100;
     public int height = 100;
 
-    public float alpha { get { return color.a; } set { color.a = value; } }
     public Vector2 localSize { get { return new Vector2(width, height); } }
 }
 
@@ -110,7 +109,6 @@ public class UIGrid : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-    public float alpha = 1f;
     /// <summary>The height of the panel's clipped area, in pixels (set by the host).</summary>
     public float height;
 }

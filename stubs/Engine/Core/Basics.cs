@@ -13,13 +13,12 @@ namespace UnityEngine
         static float levelStart;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return Frame; } }
         public static float fixedDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get { return time - levelStart; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
+        public static float maximumDeltaTime { get; } = 1f / 3f;
 
         internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelStart = 0f; timeScale = 1f; frameCount = 0; }
         internal static void Advance()
@@ -38,7 +37,6 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Engine.DataPath; } }
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
         public static void OpenURL(string url) { Engine.Log("open url: " + url); }
-        public static void Quit() { Engine.Log("application quit"); }
     }
 
     public static class Screen
@@ -52,11 +50,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Log("Log: " + message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Engine.Log("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Engine.Log("Exception: " + e); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
@@ -66,7 +61,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { Small = 2 }
 
     public static class Handheld
     {
@@ -75,7 +70,7 @@ namespace UnityEngine
         public static void StopActivityIndicator() { Engine.Log("handheld: indicator off"); }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     public class GUIStyleState { public Color textColor; }
 
@@ -98,13 +93,12 @@ namespace UnityEngine
             shown[key] = text;
             Engine.Log("GUI: " + text);
         }
-        public static void Label(Rect position, string text) { Label(position, text, null); }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2 }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
@@ -126,7 +120,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     public class ScriptableObject : Object
@@ -151,7 +144,5 @@ namespace UnityEngine
         /// <summary>The host fills the layer table from the game's layer names.</summary>
         public static void SetLayerName(int layer, string name) { names[layer] = name; }
         public static int NameToLayer(string layerName) { foreach (var kv in names) if (kv.Value == layerName) return kv.Key; return -1; }
-        public static string LayerToName(int layer) { return names.TryGetValue(layer, out var n) ? n : string.Empty; }
-        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 }

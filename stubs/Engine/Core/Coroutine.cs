@@ -14,11 +14,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -83,10 +79,6 @@ namespace UnityEngine
         internal static void Stop(MonoBehaviour owner, string method)
         {
             foreach (var co in running.ToArray()) if (co.owner == owner && co.method == method) { co.stopped = true; running.Remove(co); }
-        }
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in running.ToArray()) if (co.owner == owner && co.routine == routine) { co.stopped = true; running.Remove(co); }
         }
         internal static void StopAll(MonoBehaviour owner)
         {

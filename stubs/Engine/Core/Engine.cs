@@ -53,7 +53,6 @@ namespace UnityEngine
         public static IReadOnlyList<GameObject> Objects { get { return objects; } }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-        public static IEnumerable<string> SceneNames { get { return scenes.Keys; } }
 
         /// <summary>Loads a scene now (the host's first scene), as the end of a frame would.</summary>
         public static void LoadScene(string name) { pendingLevel = name; LoadPending(); }
@@ -119,7 +118,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
         }
         internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && (method == null || i.method == method)); }
-        internal static void CancelInvoke(MonoBehaviour target, string method) { invokes.RemoveAll(i => i.target == target && (method == null || i.method == method)); }
 
         static void RunInvokes()
         {
@@ -149,7 +147,7 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            foreach (var g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray()) DestroyNow(g);
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(g);
             destroyQueue.RemoveAll(d => d.Key.destroyed);
             Time.LevelLoaded();
             Application.loadedLevelName = name;

@@ -1,5 +1,5 @@
 // Stand-in for the engine's base Object: identity, the destroyed-equals-null rule, Destroy at the end
-// of the frame, Instantiate (see Clone.cs), FindObjectOfType and DontDestroyOnLoad.
+// of the frame, Instantiate (see Clone.cs) and FindObjectOfType.
 using System;
 using System.Linq;
 
@@ -11,7 +11,6 @@ namespace UnityEngine
         readonly int id = ++nextId;
         string _name = string.Empty;
         internal bool destroyed;
-        internal bool keepOnLoad;
 
         public virtual string name { get { return _name; } set { _name = value; } }
         public HideFlags hideFlags { get; set; }
@@ -28,30 +27,16 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return o is Object u ? this == u : (o == null && destroyed); }
         public override int GetHashCode() { return id; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj != null) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            if (target == null) return;
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true; else target.keepOnLoad = true;
-        }
 
-        public static Object Instantiate(Object original) { return Clone.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Instantiate(original, null, null); }
 
         public static Object FindObjectOfType(Type type)
         {
             return Engine.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
-        }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray<Object>();
         }
     }
 }

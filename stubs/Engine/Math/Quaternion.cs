@@ -1,6 +1,5 @@
 // Stand-in for the engine's Quaternion (plain maths, written from how the game calls it).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -60,7 +59,6 @@ namespace UnityEngine
                 }
                 return new Vector3(CleanAngle(ax), CleanAngle(ay), CleanAngle(az));
             }
-            set { this = Euler(value); }
         }
 
         // Radians -> degrees in [0,360), snapped to whole degrees when within 1e-4.
@@ -81,18 +79,6 @@ namespace UnityEngine
             return (float)(Math.Abs(v - r) < 1e-6 ? r : v) + 0f;
         }
 
-        public Quaternion normalized { get { return Normalize(this); } }
-
-        // A zero (or tiny) quaternion becomes identity.
-        public static Quaternion Normalize(Quaternion q)
-        {
-            double n = Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z + (double)q.w * q.w);
-            if (n < 1e-12) return identity;
-            return new Quaternion((float)(q.x / n), (float)(q.y / n), (float)(q.z / n), (float)(q.w / n));
-        }
-
-        public void Normalize() { this = Normalize(this); }
-
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         public static Quaternion Inverse(Quaternion q)
@@ -100,21 +86,6 @@ namespace UnityEngine
             float n = Dot(q, q);
             if (n <= 0f) return identity;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            Vector3 a = axis.normalized;
-            if (a.sqrMagnitude == 0f) return identity;
-            double h = angle * Math.PI / 360.0;
-            double s = Math.Sin(h);
-            return new Quaternion((float)(a.x * s), (float)(a.y * s), (float)(a.z * s), (float)Math.Cos(h));
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1f - 1E-06f ? 0f : (float)(Math.Acos(d) * 2.0 * 180.0 / Math.PI);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -138,16 +109,6 @@ namespace UnityEngine
                 Snap((xz - wy) * v.x + (yz + wx) * v.y + (1.0 - (xx + yy)) * v.z));
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1E-06f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-        public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-        }
     }
 }

@@ -6,12 +6,6 @@ namespace UnityEngine
         private static readonly object s_Lock = new object();
         private static System.Random s_Rng = new System.Random();
 
-        // The host may seed this for reproducible runs.
-        public static void InitState(int seed)
-        {
-            lock (s_Lock) { s_Rng = new System.Random(seed); }
-        }
-
         // Uniform in [0, 1], both ends inclusive.
         public static float value
         {

@@ -5,9 +5,7 @@ using System;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126 }
 
     /// <summary>A body of mass 1 moved by Physics.Simulate.</summary>
     public class Rigidbody : Component
@@ -21,12 +19,6 @@ namespace UnityEngine
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public RigidbodyConstraints constraints { get { return m_Constraints; } set { m_Constraints = value; } }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            m_Velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force;
-        }
 
         internal bool Frozen(int axis) { return (m_Constraints & (RigidbodyConstraints)(2 << axis)) != 0; }
     }
@@ -73,10 +65,8 @@ namespace UnityEngine
     /// <summary>A sphere taken as the cube around it.</summary>
     public class SphereCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
         public override Bounds bounds
         {
@@ -85,10 +75,9 @@ namespace UnityEngine
                 var s = transform.lossyScale;
                 float k = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
                 float side = 2f * m_Radius * k;
-                return new Bounds(transform.TransformPoint(m_Center), new Vector3(side, side, side));
+                return new Bounds(transform.TransformPoint(Vector3.zero), new Vector3(side, side, side));
             }
         }
-        internal override Vector3 ShapeA { get { return m_Center; } }
         internal override Vector3 ShapeB { get { return new Vector3(m_Radius, 0f, 0f); } }
     }
 
@@ -118,6 +107,5 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 }

@@ -7,21 +7,17 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         [SerializeField] bool m_Enabled = true;
-        [SerializeField] bool m_IsTrigger;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+        public bool enabled { get { return m_Enabled; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        [SerializeField] Vector2 m_Offset;
         [SerializeField] Vector2 m_Size = Vector2.one;
 
-        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
         public Vector2 size { get { return m_Size; } set { m_Size = value; } }
-        public override Bounds bounds { get { return Shape.WorldBox(transform, new Vector3(m_Offset.x, m_Offset.y, 0f), new Vector3(m_Size.x, m_Size.y, 0f)); } }
+        public override Bounds bounds { get { return Shape.WorldBox(transform, Vector3.zero, new Vector3(m_Size.x, m_Size.y, 0f)); } }
     }
 
     public struct RaycastHit2D
@@ -31,7 +27,6 @@ namespace UnityEngine
         public float fraction { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -57,7 +52,6 @@ namespace UnityEngine
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         /// <summary>The nearest box along the ray in x,y; a box holding the origin is hit at distance 0.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+    public enum WrapMode { Loop = 2, Default = 0, ClampForever = 8 }
 
     public sealed class AnimationEvent
     {
@@ -17,7 +17,6 @@ namespace UnityEngine
         public float floatParameter;
         public int intParameter;
         public Object objectReferenceParameter;
-        public SendMessageOptions messageOptions;
         internal AnimationEvent Copy() { return (AnimationEvent)MemberwiseClone(); }
     }
 
@@ -48,11 +47,6 @@ namespace UnityEngine
         public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) { curves.Add((relativePath, type, propertyName, curve)); }
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public AnimationEvent[] events
-        {
-            get { return list.ConvertAll(e => e.Copy()).ToArray(); }
-            set { list.Clear(); foreach (var e in value) list.Add(e.Copy()); }
-        }
         public void AddEvent(AnimationEvent evt) { list.Add(evt.Copy()); }
         internal List<AnimationEvent> Events { get { return list; } }
     }
@@ -69,8 +63,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; if (value != null && !m_Clips.Contains(value)) m_Clips.Add(value); } }
         public bool isPlaying { get { return playing != null; } }
-        public bool IsPlaying(string name) { return playing != null && playing.name == name; }
-        public int GetClipCount() { return m_Clips.Count; }
         public AnimationClip GetClip(string name) { return m_Clips.Find(c => c.name == name); }
         public void AddClip(AnimationClip c, string newName) { c.name = newName; if (!m_Clips.Contains(c)) m_Clips.Add(c); }
 
@@ -95,7 +87,6 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { playing = null; }
-        public void Stop(string name) { if (IsPlaying(name)) playing = null; }
 
         void OnEnable() { if (playAutomatically && m_Clip != null) Begin(m_Clip); }
         void OnDisable() { playing = null; }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float depth;
-        public bool orthographic = true;
 
         public static Camera main
         {

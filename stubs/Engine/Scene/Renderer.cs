@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Vector2 mainTextureOffset;
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
@@ -20,13 +19,10 @@ namespace UnityEngine
         [SerializeField] Material m_Material;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
         public Material material
         {
             get { return m_Material ?? (m_Material = new Material { name = gameObject.name }); }
-            set { m_Material = value; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
 
         public Bounds bounds
         {
