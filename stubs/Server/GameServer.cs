@@ -202,18 +202,20 @@ namespace Server {
         }
 
         private void Answer(HttpListenerContext ctx, int status, string text, string took) {
+            // logged before the answer goes out, so whoever got the answer finds the line
+            var log = Log;
+            if (log != null) {
+                lock (log) {
+                    log.WriteLine("[server] " + ctx.Request.HttpMethod + " " + ctx.Request.RawUrl + " " + status + " " + took);
+                    log.Flush();
+                }
+            }
             byte[] bytes = Encoding.UTF8.GetBytes(text);
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "text/plain; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
-            var log = Log;
-            if (log == null) return;
-            lock (log) {
-                log.WriteLine("[server] " + ctx.Request.HttpMethod + " " + ctx.Request.RawUrl + " " + status + " " + took);
-                log.Flush();
-            }
         }
     }
 }
