@@ -43,8 +43,6 @@ public static class Build
         return target;
     }
 
-    public static object Get(object target, string name) { return Member(target, name).get(); }
-
     static (Func<object> get, Action<object> set) Member(object obj, string name)
     {
         const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
