@@ -11,7 +11,7 @@ public class CutsceneTests
         Assert.DoesNotMatch("(?s)OnSkip.*文字送り", log);
         Assert.DoesNotContain("label TextWindow", log);
         Assert.Contains("button SkipButton off", log);
-        Assert.Matches(@"\[   7\.\d\d\] (scene loaded: |Error: Level ')StageSelect", log);
+        Assert.Matches(@"\[   7\.\d\d\] scene loaded: StageSelect", log);
     }
 
     [Fact]
@@ -22,7 +22,7 @@ public class CutsceneTests
             var log = run.Host("Prologue", "wait:12", "dump", "wait:63");
             Assert.Contains("label TextWindow/NameBox/NameLabel = \"魔王\"\nlabel TextWindow/TextLabel = \"くっくっく…\\nついに究極の魔法が完成した。\"", log);
             // 12 letters 3 frames apart 0.5 s after the window opens, 1.5 s hold, 0.5 s to the mask
-            Assert.Matches(@"\[   3\.52\] sound: レベルアップ\n\[   4\.03\] sound: 文字送り\n(.*\n){10}\[   4\.58\] sound: 文字送り\n", log);
+            Assert.Matches(@"\[   3\.52\] sound: レベルアップ\n\[   4\.05\] sound: 文字送り\n(.*\n){10}\[   4\.60\] sound: 文字送り\n", log);
             Assert.Matches("(?s)サンダー.*レベルアップ.*music: オープニング1.*速報.*呪いの魔法.*地震.*反射.*music stop.*オープニング2.*カエレポート.*music stop.*scene loaded: Tutorial1", log);
             Assert.Equal(351, Letters(log));
 
@@ -41,7 +41,7 @@ public class CutsceneTests
         using (var run = new Run())
         {
             var log = run.Host(scene, "wait:" + end);
-            Assert.Matches(order + @".*\n\[ *\d+\.\d\d\] (scene loaded: |Error: Level ')StageSelect", log);
+            Assert.Matches(order + @".*\n\[ *\d+\.\d\d\] scene loaded: StageSelect", log);
             Assert.Equal(letters, Letters(log));
 
             var skip = run.Host(scene, "wait:5", "send:" + scene + "/OnSkip/SkipButton", "wait:0.1", "dump", "wait:2");

@@ -65,8 +65,8 @@ public class EnemyTests
         o = Play(".i.S..r....../#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMagic", "wait:0.8", "send:Player/OnMove/Left",
             "send:Player/OffMove", "send:Player/OnMagic", "wait:1", "dump", "wait:6.5", "dump", "wait:1", "dump", "wait:0.02", "dump", "wait:2");
         d = Dumps(o);
-        Assert.Contains("[   1.13] sound: 火球消滅\n[   1.40]", o);
-        Assert.Contains("[   1.73] sound: 敵ダメージ\n[   1.73] sound: コイン出現", o);
+        Assert.Contains("[   1.15] sound: 火球消滅\n[   1.40]", o);
+        Assert.Contains("[   1.75] sound: 敵ダメージ\n[   1.75] sound: コイン出現", o);
         Assert.Contains("sprite Frame/Block68_186 = スパークボール移動", d[4]);
         Assert.DoesNotContain("Fire(Clone)", d[0]);
         Assert.Matches(@"sprite SmoleCoin\(Clone\) = コイン\nposition SmoleCoin\(Clone\) = \(\d+(\.\d)?, 396, 0\)", d[1]);
@@ -169,7 +169,7 @@ public class EnemyTests
     {
         // the fire ball turned back kills the mushroom behind the player
         var o = Play("i.S...h...../#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMagic", "wait:2");
-        Assert.Contains("[   2.20] sound: 敵ダメージ\n[   2.20] sound: コイン出現", o);
+        Assert.Contains("[   2.22] sound: 敵ダメージ\n[   2.22] sound: コイン出現", o);
         Assert.DoesNotContain("Block59", Dumps(o)[0]);
         Assert.Contains("sprite Frame/Block58_186 = カーバンクル移動", o);
 
@@ -187,7 +187,7 @@ public class EnemyTests
         // farther it stays still, and fire hurts it
         o = Play("S....n......./#", "str:クリアステージ=01-4", "wait:0.6", "dump", "send:Player/OnMagic", "wait:1.5");
         Assert.Contains("sprite Frame/Block64_185 = イビルアイ停止\nposition Frame/Block64_185 = (352, 416, 0)", Dumps(o)[0]);
-        Assert.Contains("[   1.53] sound: 敵ダメージ\n[   1.53] sound: コイン出現", o);
+        Assert.Contains("[   1.55] sound: 敵ダメージ\n[   1.55] sound: コイン出現", o);
     }
 
     [Fact]
@@ -228,7 +228,7 @@ public class EnemyTests
         d = Dumps(o);
         Assert.Contains("position Frame/Block66_63 = (224, 417, -0.1)", d[0]);
         Assert.Equal(2, Regex.Matches(d[0], "sprite Frame/Yarn = 糸").Count);
-        Assert.Contains("[   3.73] sound: 敵ダメージ", o);
+        Assert.Contains("[   3.75] sound: 敵ダメージ", o);
         Assert.DoesNotContain("Block66_63", d[1]);
         Assert.Single(Regex.Matches(d[1], "sprite Frame/Yarn = 糸"));
         Assert.Contains("position Frame/Block66_66 = (416, 352, -0.1)", d[1]);

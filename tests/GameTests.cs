@@ -103,16 +103,15 @@ public class GameTests
             Assert.Contains("position Player = (160, 416, 0)\nsprite Player/Front/Attack/Sword2 = 剣2(白)", d[0]);
             Assert.Contains("button Anchor/Controller/Right off", d[0]);
             Assert.DoesNotContain("Sword", d[1]);
-            Assert.Contains("position Player = (186.7, 416, 0)", d[1]);
+            Assert.Contains("position Player = (184, 416, 0)", d[1]);
             Assert.Contains("button Anchor/Controller/Right on", d[1]);
             Assert.Contains("label HUD/MP = \"4\"", d[2]);
             Assert.Contains("sprite Fire(Clone) = 火球", d[2]);
-            Assert.Single(Regex.Matches(o, "sound stop: 火球消滅\n.*sound: 蒸発"));
+            Assert.Equal(2, Regex.Matches(o, "sound stop: 火球消滅\n.*sound: 蒸発").Count);
             Assert.Contains("label HUD/MP = \"3\"\nlabel HUD/Coin = \"0\"\nlabel HUD/Time = \"00:02\"\nuisprite HUD/Magic = 魔法枠1", d[3]);
             Assert.Contains("sound: 氷の魔法", o);
             Assert.Contains("position Player = (152, 416, 0)", d[3]);
-            Assert.Matches(@"\[ *(\d+\.\d+)\] sound: 火の魔法\n\[ *\1\] sound: 火球消滅", o);
-            Assert.Equal(2, Regex.Matches(o, "\\] sound: 火球消滅").Count);
+            Assert.Single(Regex.Matches(o, "\\] sound: 火球消滅"));
             Assert.Contains("label HUD/MP = \"0\"", d[4]);
             Assert.Contains("uisprite HUD/Magic = 魔法枠0", d[4]);
             Assert.EndsWith("sound: キャンセル", o.Split("\n--- dump")[4].Trim());
@@ -187,7 +186,7 @@ public class GameTests
             Assert.Matches("label HUD/HP = \"0\"(.|\n)*sprite Player = 魔王ゲームオーバー(.|\n)*scene loaded: Result", hp);
 
             Assert.Contains("scene loaded: MagicOrb", Play(run, "Stage03-4", "send:Player/OnMove/Right", "wait:3"));
-            Assert.Matches("(scene loaded: |Level ')MapEditor", Play(run, "Stage03-4 --app editor", "send:Player/OnMove/Right", "wait:3"));
+            Assert.Contains("scene loaded: MapEditor", Play(run, "Stage03-4 --app editor", "send:Player/OnMove/Right", "wait:3"));
         }
     }
 }

@@ -27,7 +27,7 @@ public class ResultTests
             Assert.DoesNotContain("AdFrame", dumps[1]);
             Assert.Contains("position AdFrame", dumps[2]);
             Assert.Contains("button Anchor/Controller/Left on", dumps[2]);
-            Assert.Matches("(scene loaded: |Level ')StageSelect", dumps[2]);
+            Assert.Contains("scene loaded: StageSelect", dumps[2]);
             Assert.Contains("session ステージクリア = False", dumps[3]);
             var log = run.ServerLog.ToString();
             Assert.Contains("play hash=1234567890123456 os=android version=104 username=名もなき魔王 stage=Stage02_3 rank=4 cleartime=75", log);

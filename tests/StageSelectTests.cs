@@ -13,7 +13,7 @@ public class StageSelectTests
             Assert.Contains("button HintPanel/Tutorial2Button off", first);
 
             var tutorial = run.Host("str:クリアステージ=01-4,02-1", "StageSelect", "wait:0.05");
-            Assert.Matches("(scene loaded: |Level ')Tutorial2", tutorial);
+            Assert.Contains("scene loaded: Tutorial2", tutorial);
 
             var map = run.Host("session:プレイステージ=Stage04-1", "StageSelect", "wait:1.5", "send:StageSelect/OnStage/Stage02", "dump",
                 "send:StageSelect/OnStageLv/1", "wait:0.9", "dump", "wait:0.2");
@@ -34,7 +34,7 @@ public class StageSelectTests
             Assert.Contains("session プレイステージ = Stage02-1\n", dumps[2]);
             Assert.Contains("session ステージLv = 0\n", dumps[2]);
             Assert.DoesNotMatch("(scene loaded: |Level ')Game", dumps[1]);
-            Assert.Matches("(scene loaded: |Level ')Game", dumps[2]);
+            Assert.Contains("scene loaded: Game", dumps[2]);
             Assert.Matches("count type=ステージ別プレイカウント .*stage=Stage02-1", run.ServerLog.ToString());
 
             var again = run.Host("str:reviewurl=" + run.Server.Url + "/review", "session:ステージセレクト表示=4", "StageSelect", "wait:1",
@@ -47,7 +47,7 @@ public class StageSelectTests
             Assert.DoesNotContain("Review/", dumps[2]);
             Assert.Contains("button HintPanel/Tutorial2Button on", dumps[2]);
             Assert.Contains("session ヒントボタン = 1\n", dumps[3]);
-            Assert.Matches("(scene loaded: |Level ')Prologue", again);
+            Assert.Contains("scene loaded: Prologue", again);
         }
     }
 
@@ -101,7 +101,7 @@ public class StageSelectTests
             run.Server.Stop();
             var offline = run.Host("str:username=勇者", "StageSelect", "send:StageSelect/OnStage/Stage02", "send:StageSelect/OnRanking/1", "wait:0.1");
             Assert.Contains("Warning: エラー", offline);
-            Assert.Contains("label RankingPanel/Rows/Rank01/Name = \"-\"", offline);
+            Assert.Contains("label RankingPanel/Rows/Rank01/Name = \"\"", offline);
         }
     }
 }

@@ -99,9 +99,9 @@ public static partial class Scenes
         for (int i = 1; i <= rows; i++)
         {
             var r = Build.Obj("Rank" + i.ToString("d2"), list, 0, -60 * i).Add<RankData>();
-            r.name = Label("Name", r.gameObject, "-");
-            r.clear_time = Label("Time", r.gameObject, "--:--");
-            r.rank = Label("Rank", r.gameObject, "-");
+            r.name = Label("Name", r.gameObject);
+            r.clear_time = Label("Time", r.gameObject);
+            r.rank = Label("Rank", r.gameObject);
         }
         var entry = Panel("NameEntry");
         var input = Build.Obj("NameInput", entry);

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop, used by the host: fixed frames of 1/60 s, the lifecycle
-// calls in the engine's order, scene loading through builders the host registers, end-of-frame
+// calls in the engine's order (legacy animations and their events after every Update), scene loading through builders the host registers, end-of-frame
 // destroys, and the event log the host prints.
 using System;
 using System.Collections.Generic;
@@ -72,6 +72,8 @@ namespace UnityEngine
             CallAll("Update");
             RunInvokes();
             Coroutines.Tick();
+            foreach (var b in Live())
+                if (b is Animation a && a.isOn && a.started && !a.destroyed) a.Advance();
             CallAll("LateUpdate");
             CallAll("OnGUI");
             EndOfFrame();

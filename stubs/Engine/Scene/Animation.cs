@@ -91,7 +91,8 @@ namespace UnityEngine
         void OnEnable() { if (playAutomatically && m_Clip != null) Begin(m_Clip); }
         void OnDisable() { playing = null; }
 
-        void Update()
+        /// <summary>Advances the playing clip; the engine calls it after every Update of the frame.</summary>
+        internal void Advance()
         {
             if (playing == null) return;
             var c = playing;
