@@ -5,8 +5,7 @@ using Xunit;
 
 public class MapEditorTests
 {
-    static readonly string[] Stage32 = { "send:StageLeft/set_value/3", "send:MapEditor/StageNumberChange/StageLeft",
-        "send:StageRight/set_value/2", "send:MapEditor/StageNumberChange/StageRight" };
+    static readonly string[] Stage32 = { "send:StageLeft/set_value/3", "send:StageRight/set_value/2" };
 
     static string[] Editor(params object[] actions)
     {
@@ -20,9 +19,9 @@ public class MapEditorTests
         {
             var file = Path.Combine(run.Data, "StageData.txt");
             File.WriteAllText(file, "Stage01-1=2-0,0,0$99-0,0,0" + string.Concat(Enumerable.Repeat("$0-0,0,0", 238)));
-            var edit = run.Host(Editor("MapEditor", "wait:0.05", "send:MapEditor/StageNumberChange/StageLeft", "send:MapEditor/StageNumberChange/StageRight",
-                "dump", Stage32, "touch:32,352,Began", "touch:96,352,Moved", "touch:160,352,Moved", "touch:224,352,Moved", "touch:288,352,Moved",
-                "touch:288,352,Moved", "send:MapEditor/SetBlock/ブロック01", "dump", "send:MapEditor/Rotation", "send:MapEditor/FlipHorizontal",
+            var edit = run.Host(Editor("MapEditor", "wait:0.05", "dump", Stage32, "touch:32,352,Began", "touch:96,352,Moved", "touch:160,352,Moved",
+                "touch:224,352,Moved", "touch:288,352,Moved", "touch:288,352,Moved", "send:MapEditor/SetBlock/ブロック01", "dump",
+                "send:MapEditor/Rotation", "send:MapEditor/FlipHorizontal",
                 "touch:32,352,Began", "send:MapEditor/InitRotation", "touch:288,352,Began", "send:MapEditor/SetBlock/ブロック00",
                 "touch:32,416,Began", "send:MapEditor/SetBlock/ブロック80", "touch:224,416,Began", "send:MapEditor/SetBlock/ブロック24",
                 "dump", "send:MapEditor/SetBlock/ブロック19", "dump", "send:MapEditor/PlayGame", "wait:1", "send:Player/OnMove/Right", "wait:3"));

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -28,8 +30,8 @@ public class StageSelectTests
             Assert.Contains("position MapView/MapContents/Page2/Disable04/Player = (120, 330, -0.5)", dumps[1]);
             Assert.Contains("label StagePanel/MapName = \"ステージ2\"", dumps[1]);
             Assert.Contains("button StagePanel/Level1 on\n", dumps[1]);
-            Assert.Contains("button StagePanel/Level2 off\n", dumps[1]);
-            Assert.Contains("button StagePanel/Level4 off\n", dumps[1]);
+            Assert.Contains("button StagePanel/Level2 on\n", dumps[1]);
+            Assert.Contains("button StagePanel/Level3 off\n", dumps[1]);
             Assert.Contains("sound: ステージ突入", dumps[1]);
             Assert.Contains("session プレイステージ = Stage02-1\n", dumps[2]);
             Assert.Contains("session ステージLv = 0\n", dumps[2]);
@@ -38,7 +40,8 @@ public class StageSelectTests
             Assert.Matches("count type=ステージ別プレイカウント .*stage=Stage02-1", run.ServerLog.ToString());
 
             var again = run.Host("str:reviewurl=" + run.Server.Url + "/review", "session:ステージセレクト表示=4", "StageSelect", "wait:1",
-                "send:StageSelect/OnReview", "dump", "send:StageSelect/OnReviewQuit", "send:StageSelect/OnHint", "dump", "send:StageSelect/OnPrologue", "wait:0.6");
+                "send:StageSelect/OnReview", "dump", "send:StageSelect/OnReviewQuit", "send:StageSelect/OnHint", "send:StageSelect/OnUpDateTextWindow", "dump",
+                "send:StageSelect/OnPrologue", "wait:0.6");
             dumps = again.Split("--- dump");
             Assert.DoesNotContain("sound: 解放", again);
             Assert.Contains("open url: " + run.Server.Url + "/review", dumps[0]);
@@ -46,6 +49,7 @@ public class StageSelectTests
             Assert.Contains("prefs レビュー表示 = 1\n", dumps[2]);
             Assert.DoesNotContain("Review/", dumps[2]);
             Assert.Contains("button HintPanel/Tutorial2Button on", dumps[2]);
+            Assert.Contains("uisprite UpdateText/UpdateWindow = \n", dumps[2]);
             Assert.Contains("session ヒントボタン = 1\n", dumps[3]);
             Assert.Contains("scene loaded: Prologue", again);
         }
@@ -85,11 +89,11 @@ public class StageSelectTests
             run.Host("str:hash=1111222233334444", "str:username=勇者", "session:ステージクリア=true", "session:クリアタイム=125",
                 "session:ランク=S", "session:プレイステージ=Stage02-1", "Result", "wait:1");
             var ranking = run.Host("str:username=名もなき魔王", "StageSelect", "send:StageSelect/OnStage/Stage02", "send:StageSelect/OnRanking/1", "dump",
-                "send:StageSelect/OnEntry/NameInput", "send:StageSelect/OnEntry/NameInput", "wait:0.1");
+                "send:NameInput/set_value/Gamma", "send:StageSelect/OnEntry/NameInput", "send:StageSelect/OnEntry/NameInput", "wait:0.1");
             var dumps = ranking.Split("--- dump");
             Assert.Contains("button NameEntry/EntryOK on", dumps[1]);
             Assert.DoesNotContain("RankingPanel", dumps[1]);
-            Assert.Contains("prefs username = 名もなき魔王\n", dumps[2]);
+            Assert.Contains("prefs username = Gamma\n", dumps[2]);
             Assert.DoesNotContain("NameEntry", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank01/Name = \"勇者\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank01/Time = \"02:05\"", dumps[2]);
@@ -97,6 +101,18 @@ public class StageSelectTests
             Assert.Contains("label RankingPanel/Rows/Rank05/Name = \"-\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank05/Time = \"--:--\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank05/Rank = \"-\"", dumps[2]);
+
+            // a new player's first level only, played and cleared: the next level opens, the typed name ranks
+            File.WriteAllText(Path.Combine(run.Data, "StageData.txt"), "Stage01-1=" + string.Join("$", Enumerable.Repeat("0-0,0,0", 182)
+                .Concat(new[] { "80-0,0,0", "19-0,0,0" }).Concat(Enumerable.Repeat("0-0,0,0", 26)).Concat(Enumerable.Repeat("1-0,0,0", 30))));
+            var clear = run.Host("StageSelect", "send:StageSelect/OnStage/Stage01", "dump", "send:StageSelect/OnStageLv/1", "wait:2.5",
+                "send:Player/OnMove/Right", "wait:2", "send:Result/StageSelect", "wait:2", "send:StageSelect/OnStage/Stage01", "send:StageSelect/OnRanking/1", "wait:0.1");
+            dumps = clear.Split("--- dump");
+            Assert.Contains("button StagePanel/Level1 on\nlabel StagePanel/MapName = \"ステージ1\"\nbutton StagePanel/Level2 off\n", dumps[1]);
+            Assert.Contains("scene loaded: Result", dumps[1]);
+            Assert.Contains("button StagePanel/Level2 on\n", dumps[2]);
+            Assert.Contains("button StagePanel/Level3 off\n", dumps[2]);
+            Assert.Contains("label RankingPanel/Rows/Rank01/Name = \"Gamma\"", dumps[2]);
 
             run.Server.Stop();
             var offline = run.Host("str:username=勇者", "StageSelect", "send:StageSelect/OnStage/Stage02", "send:StageSelect/OnRanking/1", "wait:0.1");

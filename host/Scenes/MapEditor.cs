@@ -1,7 +1,8 @@
 // The MapEditor scene: the cell prefab (MapCell, block sprite, 2D collider tagged Cell) and the
 // selection frame, the cells' parent (top-left cell at (32, 800), ten columns on screen), the palette
-// tabs of sprites ブロックNN (player start 80 and goals 19, 24 as buttons), the stage number popup lists,
-// the FadeManager with its black sprite, the EditorToPlay button and the AdManager.
+// tabs of sprites ブロックNN (player start 80 and goals 19, 24 as buttons), the stage number popup lists
+// (joined to StageNumberChange), the FadeManager with its black sprite, the EditorToPlay button and the
+// AdManager.
 using System.Linq;
 using UnityEngine;
 
@@ -46,7 +47,7 @@ public static partial class Scenes
         {
             var list = Build.Obj(name).Add<UIPopupList>();
             list.items = Enumerable.Range(1, count).Select(n => n.ToString()).ToList();
-            list.value = list.items[0];
+            list.onChange.Add(new EventDelegate(editor, "StageNumberChange"));
         }
 
         var fade = Build.Obj("FadeManager").Add<FadeManager>();

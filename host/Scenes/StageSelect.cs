@@ -1,5 +1,6 @@
 // The StageSelect scene: the map (two pages of stages with their arrow buttons, unlock sprites and
-// appear effects, the level panel, the player marker, the map fade), the weapon shop, the ranking
+// appear effects, the level panel - Level1 always open, Level2.. by the cleared level - the player
+// marker, the map fade, the update window), the weapon shop, the ranking
 // rows and name entry, the review, tutorial and hint panels, the seas, the total coins, the fade,
 // the data transmission for the counts and the ads.
 using System.Linq;
@@ -59,6 +60,7 @@ public static partial class Scenes
             return new S.Map.Stage { arrow = arrow, disable = disable, effect = Animator(Build.Inactive(Build.Obj("Effect", disable)), "出現", "ステージ出現", 6, 12f) };
         }).ToArray();
         var panel = Panel("StagePanel");
+        Button("Level1", panel);
         s.map = new S.Map
         {
             panel = view.Add<UIPanel>(), center = content.Add<UICenterOnChild>(), contents = pages.Select(p => p.transform).ToArray(),
@@ -66,7 +68,8 @@ public static partial class Scenes
             stage_contents = panel, arrow = stage.Select(x => x.arrow).ToArray(), stage = stage, player = player.transform,
             map_name = Label("MapName", panel), 名前 = Enumerable.Range(1, stages).Select(n => "ステージ" + n).ToArray(),
             startanimation = new[] { Build.Obj("MapStart").Anim(false, Build.Clip("スタート", 1f)) },
-            button = Enumerable.Range(1, levels).Select(i =>
+            update_window = Build.Inactive(Widget("UpdateWindow", Build.Obj("UpdateText").Anim(false, Build.Clip("更新", 0.5f)).gameObject).gameObject),
+            button = Enumerable.Range(2, levels - 1).Select(i =>
             {
                 var b = Button("Level" + i, panel);
                 return new S.Map.Button { button = b, arrow = Widget("Arrow", b.gameObject), label = Label("Label", b.gameObject, "Lv" + i) };

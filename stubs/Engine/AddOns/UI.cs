@@ -1,12 +1,12 @@
 // Stand-in for the UI toolkit: widgets (labels, sprites) with colour and size, buttons that can be
-// switched off, text input and popup list values, a grid that lays out its active children, panels,
-// centring a scroll view on a child, anchors with a pixel offset, press triggers and event delegates
-// (a target behaviour and a method name, called by name).
+// switched off, text input, popup list values that call onChange, a grid that lays out its active
+// children, panels, centring a scroll view on a child, anchors with a pixel offset, press triggers and
+// event delegates (a target behaviour and a method name, called by name).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A target behaviour and the name of one of its methods (any access, no parameters).</summary>
+/// <summary>A target behaviour and the name of one of its methods (any access, no parameter or the one its caller hands on).</summary>
 [Serializable]
 public class EventDelegate
 {
@@ -17,10 +17,10 @@ public class EventDelegate
     public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
     /// <summary>Calls the method on the target; false when there is no live target or no such method.</summary>
-    public bool Execute()
+    public bool Execute(object parameter = null)
     {
         if (target == null || string.IsNullOrEmpty(methodName)) return false;
-        if (Messages.Call(target, methodName, null, false)) return true;
+        if (Messages.Call(target, methodName, parameter, parameter != null)) return true;
         Debug.LogWarning("EventDelegate: " + target.GetType().Name + " has no method " + methodName);
         return false;
     }
@@ -70,14 +70,31 @@ public class UIButton : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public string value = string.Empty;
+    /// <summary>The typed text (a property, as in the toolkit: the host types one with send:INPUT/set_value/TEXT).</summary>
+    public string value { get; set; } = string.Empty;
 }
 
 public class UIPopupList : MonoBehaviour
 {
     public List<string> items = new List<string>();
+    /// <summary>Called with this list as their parameter on each change of value.</summary>
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    [SerializeField] string selected = string.Empty;
+
     /// <summary>The chosen item (a property, as in the toolkit: the host picks one with send:LIST/set_value/ITEM).</summary>
-    public string value { get; set; } = string.Empty;
+    public string value
+    {
+        get { return selected; }
+        set
+        {
+            if (selected == value) return;
+            selected = value;
+            foreach (var d in onChange.ToArray()) d.Execute(this);
+        }
+    }
+
+    /// <summary>Takes the first item when none is chosen.</summary>
+    void Start() { if (string.IsNullOrEmpty(value) && items.Count > 0) value = items[0]; }
 }
 
 /// <summary>Lays out its active children in order, in rows of maxPerLine (0: one row), by localPosition.</summary>
