@@ -113,8 +113,8 @@ namespace Server {
                 Answer(ctx, 200, text, "stage file " + (StageFile ?? "(none)") + (StageFile != null && File.Exists(StageFile) ? "" : " (missing)") + ", " + text.Length + " chars");
             } else if (method == "POST" && path == "/data") {
                 PostData(ctx);
-            } else if (method == "GET" && (path == "/ranking" || path.StartsWith("/ranking/"))) {
-                string r = path.Length > "/ranking".Length ? path.Substring("/ranking/".Length) : "10";
+            } else if (method == "GET" && path.StartsWith("/ranking/")) {
+                string r = path.Substring("/ranking/".Length);
                 if (!int.TryParse(r, out int rows) || rows < 1 || rows > 1000) {
                     Answer(ctx, 400, "bad rows", "error: bad rows '" + r + "'");
                 } else if (!query.TryGetValue("stage", out string stage) || stage.Length == 0) {

@@ -1,5 +1,5 @@
 // Stand-in for the ad and web-view SDKs: nothing is shown or loaded; each component keeps whether
-// it is shown (and its base sprite, URL, margins) and logs every call it gets. Ads created over a
+// it is shown (and its base sprite) and logs every call it gets. Ads created over a
 // base sprite start hidden until they are shown.
 using System;
 using UnityEngine;
@@ -100,35 +100,26 @@ public class ActAd : AdStandIn
 /// <summary>A web view made at run time; it loads nothing and logs what it is asked.</summary>
 public class WebViewObject : MonoBehaviour
 {
-    public string Url { get; private set; }
-    public bool Visible { get; private set; }
-    public (int left, int top, int right, int bottom) Margins { get; private set; }
-
     public void Init(Action<string> callback) { Engine.Log("web view: " + name + " init"); }
-    public void LoadURL(string url) { Url = url; Engine.Log("web view: " + name + " load " + url); }
-    public void LoadURLWithData(string url) { Url = url; Engine.Log("web view: " + name + " load with data " + url); }
+    public void LoadURL(string url) { Engine.Log("web view: " + name + " load " + url); }
+    public void LoadURLWithData(string url) { Engine.Log("web view: " + name + " load with data " + url); }
 
     public void SetMargins(int left, int top, int right, int bottom)
     {
-        Margins = (left, top, right, bottom);
         Engine.Log("web view: " + name + " margins " + left + "," + top + "," + right + "," + bottom);
     }
 
     public void SetVisibility(bool visibility)
     {
-        Visible = visibility;
         Engine.Log("web view: " + name + " visible " + (visibility ? "true" : "false"));
     }
 }
 
-/// <summary>The download page's web view; keeps and logs its margins.</summary>
+/// <summary>The download page's web view; logs its margins.</summary>
 public class WebDownLoader : MonoBehaviour
 {
-    public (int left, int top, int right, int bottom) Margins { get; private set; }
-
     public void SetMargin(int left, int top, int right, int bottom)
     {
-        Margins = (left, top, right, bottom);
         Engine.Log("web view: " + name + " margins " + left + "," + top + "," + right + "," + bottom);
     }
 }

@@ -9,13 +9,12 @@ public class AudioObject
 {
     public readonly string audioID;
     public readonly float clipLength;
-    public readonly float volume;
     internal float end;            // game time at which it ends (while not paused)
     internal float remaining = -1f; // remaining time while paused (-1: not paused)
 
-    internal AudioObject(string id, float length, float vol)
+    internal AudioObject(string id, float length)
     {
-        audioID = id; clipLength = length; volume = vol;
+        audioID = id; clipLength = length;
         end = Time.time + length;
     }
 
@@ -26,18 +25,14 @@ public static class AudioController
 {
     static readonly List<AudioObject> sounds = new List<AudioObject>();
 
-    /// <summary>The music playing (null when none).</summary>
-    public static string CurrentMusic { get; private set; }
-    public static bool MusicPaused { get; private set; }
-
-    /// <summary>A fresh run: no sounds, no music.</summary>
-    public static void Reset() { sounds.Clear(); CurrentMusic = null; MusicPaused = false; }
+    /// <summary>A fresh run: no sounds.</summary>
+    public static void Reset() { sounds.Clear(); }
 
     public static AudioObject Play(string name) { return Play(name, 1f); }
     public static AudioObject Play(string name, float volume)
     {
         Engine.Log("sound: " + name);
-        var o = new AudioObject(name, 1f, volume);
+        var o = new AudioObject(name, 1f);
         sounds.Add(o);
         return o;
     }
@@ -57,16 +52,12 @@ public static class AudioController
     public static void PlayMusic(string name)
     {
         Engine.Log("music: " + name);
-        CurrentMusic = name;
-        MusicPaused = false;
     }
 
     public static void StopMusic() { StopMusic(0f); }
     public static void StopMusic(float fadeOut)
     {
         Engine.Log("music stop");
-        CurrentMusic = null;
-        MusicPaused = false;
     }
 
     public static void PauseAll(float fadeOut)
@@ -74,7 +65,6 @@ public static class AudioController
         Engine.Log("audio pause all");
         sounds.RemoveAll(s => s.Done);
         foreach (var s in sounds) if (s.remaining < 0f) s.remaining = s.end - Time.time;
-        if (CurrentMusic != null) MusicPaused = true;
     }
 
     public static void UnpauseAll(float fadeIn)
@@ -82,6 +72,5 @@ public static class AudioController
         Engine.Log("audio unpause all");
         foreach (var s in sounds)
             if (s.remaining >= 0f) { s.end = Time.time + s.remaining; s.remaining = -1f; }
-        MusicPaused = false;
     }
 }

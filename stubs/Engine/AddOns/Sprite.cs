@@ -117,7 +117,6 @@ public class tk2dSpriteAnimation : UnityEngine.Object
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     public tk2dSpriteAnimation Library;
-    public int DefaultClipId;
     /// <summary>Plays the default clip at Start.</summary>
     public bool playAutomatically;
 
@@ -134,7 +133,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public tk2dSprite Sprite { get { if (sprite == null) sprite = GetComponent<tk2dSprite>(); return sprite; } }
     public tk2dSpriteAnimationClip DefaultClip
     {
-        get { return Library != null && Library.clips != null && DefaultClipId >= 0 && DefaultClipId < Library.clips.Length ? Library.clips[DefaultClipId] : null; }
+        get { return Library != null && Library.clips != null && Library.clips.Length > 0 ? Library.clips[0] : null; }
     }
 
     void Start()

@@ -80,12 +80,10 @@ public class UIPopupList : MonoBehaviour
     public string value { get; set; } = string.Empty;
 }
 
-/// <summary>Lays out its active children in order, in rows of maxPerLine (0: one row), by localPosition.</summary>
+/// <summary>Lays out its active children in order, in one row, by localPosition.</summary>
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public int maxPerLine;
 
     void Start() { Reposition(); }
 
@@ -100,10 +98,7 @@ public class UIGrid : MonoBehaviour
     {
         var list = GetChildList();
         for (int i = 0; i < list.Count; i++)
-        {
-            int col = maxPerLine > 0 ? i % maxPerLine : i, row = maxPerLine > 0 ? i / maxPerLine : 0;
-            list[i].localPosition = new Vector3(col * cellWidth, -row * cellHeight, list[i].localPosition.z);
-        }
+            list[i].localPosition = new Vector3(i * cellWidth, 0f, list[i].localPosition.z);
     }
 }
 
@@ -126,12 +121,9 @@ public class UICenterOnChild : MonoBehaviour
     const float SpringTime = 0.3f;
     float finishAt = -1f;
 
-    public GameObject centeredObject { get; private set; }
-
     public void CenterOn(Transform target)
     {
         if (target == null) return;
-        centeredObject = target.gameObject;
         var centre = transform.parent != null ? transform.parent.position : Vector3.zero;
         var offset = centre - target.position;
         transform.position += new Vector3(offset.x, offset.y, 0f);

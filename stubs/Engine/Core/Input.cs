@@ -2,17 +2,15 @@
 // begins on a collider sends OnMouseDown to its object and its end sends OnMouseUp, as the engine
 // does for the mouse.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -30,7 +28,7 @@ namespace UnityEngine
         /// <summary>The host's touch, seen by the scripts in the next frame.</summary>
         public static void Queue(Vector2 position, TouchPhase phase)
         {
-            queued.Add(new Touch { fingerId = queued.Count, position = position, phase = phase, tapCount = 1 });
+            queued.Add(new Touch { fingerId = queued.Count, position = position, phase = phase });
         }
 
         internal static void BeginFrame()
@@ -55,7 +53,7 @@ namespace UnityEngine
 
         static GameObject HitObject(Vector2 screen)
         {
-            foreach (var cam in Camera.allCameras.OrderByDescending(c => c.depth))
+            foreach (var cam in Camera.allCameras)
                 if (Physics.Raycast(cam.ScreenPointToRay(screen), out RaycastHit hit, float.PositiveInfinity) && hit.collider != null)
                     return hit.collider.gameObject;
             return null;

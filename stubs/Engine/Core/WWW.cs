@@ -17,16 +17,13 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
-        public string url { get; private set; }
         public string text { get; private set; } = string.Empty;
         public string error { get; private set; }
-        public byte[] bytes { get; private set; } = new byte[0];
         public bool isDone { get { return true; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             var body = new StringBuilder();
             if (form != null)
                 foreach (var f in form.fields)
@@ -37,7 +34,7 @@ namespace UnityEngine
                 var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
                 if (form != null) request.Content = new StringContent(body.ToString(), Encoding.UTF8, "application/x-www-form-urlencoded");
                 var response = client.Send(request);
-                bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                var bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                 text = Encoding.UTF8.GetString(bytes);
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 Engine.Log("http answer " + (int)response.StatusCode + ": " + (text.Length > 200 ? text.Substring(0, 200) + "..." : text));

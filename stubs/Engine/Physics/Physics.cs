@@ -208,11 +208,9 @@ namespace UnityEngine
             normal[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f;
             var point = Vector3.zero;
             for (int i = 0; i < 3; i++) point[i] = (Math.Max(a.min[i], b.min[i]) + Math.Min(a.max[i], b.max[i])) * 0.5f;
-            var contact = new ContactPoint { point = point, normal = normal, thisCollider = me, otherCollider = other };
-            return new Collision { collider = other, contacts = new[] { contact }, relativeVelocity = Velocity(me) - Velocity(other) };
+            var contact = new ContactPoint { point = point, normal = normal, otherCollider = other };
+            return new Collision { collider = other, contacts = new[] { contact } };
         }
-
-        static Vector3 Velocity(Collider c) { var rb = c.attachedRigidbody; return rb != null ? rb.velocity : Vector3.zero; }
 
         // ---- queries ----
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out _, layerMask); }
@@ -230,22 +228,18 @@ namespace UnityEngine
             {
                 if (!(comp is Collider c) || c.destroyed || !c.enabled || !c.gameObject.activeInHierarchy) continue;
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (!Slab(BoxCache.Of(c), origin, dir, 3, out float t, out int axis) || t < 0f || t > limit || t >= best) continue;
+                if (!Slab(BoxCache.Of(c), origin, dir, 3, out float t) || t < 0f || t > limit || t >= best) continue;
                 best = t;
-                var n = Vector3.zero;
-                n[axis] = dir[axis] > 0f ? -1f : 1f;
-                hit = new RaycastHit { point = origin + dir * t, normal = n, distance = t * dir.magnitude, collider = c };
+                hit = new RaycastHit { point = origin + dir * t, collider = c };
             }
             return hit.collider != null;
         }
 
         /// <summary>Slab test of origin + t*dir against a box on the first dims axes: false when the line
-        /// misses it or it lies behind; else t where the line enters it (negative: the origin is inside)
-        /// and the axis of the entry face (-1 when inside on every axis).</summary>
-        internal static bool Slab(Bounds b, Vector3 origin, Vector3 dir, int dims, out float enter, out int axis)
+        /// misses it or it lies behind; else t where the line enters it (negative: the origin is inside).</summary>
+        internal static bool Slab(Bounds b, Vector3 origin, Vector3 dir, int dims, out float enter)
         {
             enter = float.NegativeInfinity;
-            axis = -1;
             float exit = float.PositiveInfinity;
             Vector3 lo = b.min, hi = b.max;
             for (int i = 0; i < dims; i++)
@@ -257,7 +251,7 @@ namespace UnityEngine
                 }
                 float t1 = (lo[i] - origin[i]) / dir[i], t2 = (hi[i] - origin[i]) / dir[i];
                 if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                if (t1 > enter) { enter = t1; axis = i; }
+                if (t1 > enter) enter = t1;
                 exit = Math.Min(exit, t2);
             }
             return enter <= exit && exit >= 0f;

@@ -6,9 +6,6 @@ namespace UnityEngine
 {
     public class Collider2D : Component
     {
-        [SerializeField] bool m_Enabled = true;
-
-        public bool enabled { get { return m_Enabled; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -22,9 +19,6 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public float fraction { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -36,7 +30,7 @@ namespace UnityEngine
         static bool Live(Component comp, int layerMask, out Collider2D c)
         {
             c = comp as Collider2D;
-            return c != null && !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0;
+            return c != null && !c.destroyed && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0;
         }
 
         public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
@@ -61,11 +55,11 @@ namespace UnityEngine
             foreach (var comp in Engine.components)
             {
                 if (!Live(comp, layerMask, out var c)) continue;
-                if (!Physics.Slab(c.bounds, origin, dir, 2, out float t, out _)) continue;
+                if (!Physics.Slab(c.bounds, origin, dir, 2, out float t)) continue;
                 t = Math.Max(t, 0f);
                 if (t > distance || t >= best) continue;
                 best = t;
-                hit = new RaycastHit2D { point = origin + dir * t, distance = t, fraction = float.IsInfinity(distance) ? 0f : t / distance, collider = c };
+                hit = new RaycastHit2D { collider = c };
             }
             return hit;
         }

@@ -7,16 +7,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Loop = 2, Default = 0, ClampForever = 8 }
+    public enum WrapMode { Loop = 2 }
 
     public sealed class AnimationEvent
     {
         public string functionName = string.Empty;
         public float time;
-        public string stringParameter = string.Empty;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
         internal AnimationEvent Copy() { return (AnimationEvent)MemberwiseClone(); }
     }
 
@@ -56,7 +52,6 @@ namespace UnityEngine
         [SerializeField] AnimationClip m_Clip;
         [SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
         public bool playAutomatically = true;
-        public WrapMode wrapMode;
 
         AnimationClip playing;
         float time;
@@ -97,14 +92,14 @@ namespace UnityEngine
             var c = playing;
             float from = time;
             time += Time.deltaTime;
-            var mode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode;
+            var mode = c.wrapMode;
             Sample(c, Mathf.Min(time, c.length));
             if (time >= c.length)
             {
                 Fire(from, c.length);
                 if (playing != c) return;
                 if (mode == WrapMode.Loop && c.length > 0f) { time -= c.length; Fire(-1f, time); }
-                else if (mode != WrapMode.ClampForever) playing = null;
+                else playing = null;
             }
             else Fire(from, time);
         }
@@ -136,21 +131,7 @@ namespace UnityEngine
                 if (!(e.time > from && e.time <= to)) continue;
                 bool any = false;
                 foreach (var comp in gameObject.components.ToArray())
-                {
-                    if (!(comp is Behaviour b) || b.destroyed) continue;
-                    var m = Messages.Find(b.GetType(), e.functionName, -1);
-                    if (m == null) continue;
-                    any = true;
-                    var ps = m.GetParameters();
-                    object arg = null;
-                    if (ps.Length == 1)
-                    {
-                        var t = ps[0].ParameterType;
-                        arg = t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
-                            : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-                    }
-                    Messages.Invoke(b, m, ps.Length == 1 ? new[] { arg } : null);
-                }
+                    if (comp is Behaviour b && !b.destroyed) any |= Messages.Call(b, e.functionName, null, false);
                 if (!any) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + c.name + "' has no receiver!");
                 if (playing != c) return;
             }

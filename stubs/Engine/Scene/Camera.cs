@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float depth;
-
         public static Camera main
         {
             get { return (Camera)Engine.components.FirstOrDefault(c => c is Camera cam && cam.isActiveAndEnabled && !cam.destroyed && cam.tag == "MainCamera"); }
