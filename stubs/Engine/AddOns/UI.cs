@@ -97,12 +97,10 @@ public class UIPopupList : MonoBehaviour
     void Start() { if (string.IsNullOrEmpty(value) && items.Count > 0) value = items[0]; }
 }
 
-/// <summary>Lays out its active children in order, in rows of maxPerLine (0: one row), by localPosition.</summary>
+/// <summary>Lays out its active children in order, in one row, by localPosition.</summary>
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public int maxPerLine;
 
     void Start() { Reposition(); }
 
@@ -117,10 +115,7 @@ public class UIGrid : MonoBehaviour
     {
         var list = GetChildList();
         for (int i = 0; i < list.Count; i++)
-        {
-            int col = maxPerLine > 0 ? i % maxPerLine : i, row = maxPerLine > 0 ? i / maxPerLine : 0;
-            list[i].localPosition = new Vector3(col * cellWidth, -row * cellHeight, list[i].localPosition.z);
-        }
+            list[i].localPosition = new Vector3(i * cellWidth, 0f, list[i].localPosition.z);
     }
 }
 
@@ -143,12 +138,9 @@ public class UICenterOnChild : MonoBehaviour
     const float SpringTime = 0.3f;
     float finishAt = -1f;
 
-    public GameObject centeredObject { get; private set; }
-
     public void CenterOn(Transform target)
     {
         if (target == null) return;
-        centeredObject = target.gameObject;
         var centre = transform.parent != null ? transform.parent.position : Vector3.zero;
         var offset = centre - target.position;
         transform.position += new Vector3(offset.x, offset.y, 0f);
