@@ -369,20 +369,21 @@ public class AdManager : Singleton<AdManager>
 				// 2 with equal odds.
 				int IconAdRand = Random.Range (0, 3);
 				switch (IconAdRand) {
-				// IconadMode stays "rand", so AdShowIcon and AdHideIcon match no case and leave
-				// the chosen network's icons untouched.
 				case 0:
 					TargetIconBase.tag = "Adicon2";
+					IconadMode = "nend";
 			Debug.Log("AdManager__NendIconOn");
 					break;
 				case 1:
 				TargetIconBase.tag = "imobicon";
+					IconadMode = "imobile";
 					adimobileicon = GameObject.Find ("AdImobileIcon").GetComponent<AdImobileIcon> ();
 					adimobileicon.ImobileIconOn (TargetIconBaseName);
 			Debug.Log("AdManager__ImobileIconOn");
 					break;					
 				case 2:
 				TargetIconBase.tag = "webicon";
+					IconadMode = "webview";
 					adwebviewicon= GameObject.Find ("AdWebViewIcon").GetComponent<AdWebViewIcon> ();
 					adwebviewicon.WebIconDisp(TargetIconBaseName);
 			Debug.Log("AdManager__WebIconOn");

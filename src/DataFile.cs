@@ -42,7 +42,7 @@ public class DataFile : MonoBehaviour {
 	public static IEnumerator StageDownLoad(string url) {
 		using (WWW www = new WWW(url)) {
             yield return www;
-            if( www.isDone ){
+            if( string.IsNullOrEmpty(www.error) ){
 				
 				Debug.Log("ロード成功 : " + www.text);
 				

@@ -167,12 +167,7 @@ public class EnemyBase : BaseCell {
 		//剣があたって剣で倒せるなら
 		if (other.tag == "剣" && MyException.HasFlag(Params.倒し方 , EnemyParameters.AttackFlag.剣))
 		{
-			// The first sword component hit is cached and its Power reused for every later sword
-			// hit.
-			if (attack == null)
-			{
-				attack = other.GetComponent<AttackBase>();
-			}
+			attack = other.GetComponent<AttackBase>();
 			
 			//ダメージと攻撃方法を先に決める
 			if (attack != null)
@@ -203,7 +198,7 @@ public class EnemyBase : BaseCell {
 		if (other.tag == "火" && MyException.HasFlag(Params.倒し方 , EnemyParameters.AttackFlag.火) ||
 			other.tag == "土" && MyException.HasFlag(Params.倒し方 , EnemyParameters.AttackFlag.土))
 		{
-			// Same caching as the sword: the first magic found supplies Power for both fire and
+			// The first magic found is cached and supplies Power for both fire and
 			// earth from then on.
 			if (magic == null)
 			{

@@ -111,10 +111,7 @@ public class EvilEye : EnemyBase {
 		//剣があたって剣で倒せるなら
 		if (other.tag == "剣" && MyException.HasFlag(Params.倒し方 , EnemyParameters.AttackFlag.剣))
 		{
-			if (attack == null)
-			{
-				attack = other.GetComponent<AttackBase>();
-			}
+			attack = other.GetComponent<AttackBase>();
 			
 			//ダメージと攻撃方法を先に決める
 			if (attack != null)

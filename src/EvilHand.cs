@@ -148,13 +148,12 @@ public class EvilHand : EnemyBase {
 	{
 		float time = 0;
 		float interval = 0.3f;
+		Vector3 start = box.center;
 
 		while (time <= interval)
 		{
 			time += Time.deltaTime;
-			// Lerping from the current center toward itself plus 64 keeps moving the target, so
-			// the box climbs further than 64 before snapping to zero.
-			box.center = Vector3.Lerp(box.center, box.center + Vector3.up * 64, time/ interval);
+			box.center = Vector3.Lerp(start, start + Vector3.up * 64, time/ interval);
 			yield return null;
 		}
 

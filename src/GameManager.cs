@@ -252,8 +252,9 @@ public class GameManager : Singleton<GameManager>
 	
 	private IEnumerator FadeIn (Action action = null)
 	{
-		// Pause is cleared so the fade and the scene change are not held by a paused state.
+		// Pause is cleared and time runs again so the fade and the scene change are not held by a paused state.
 		PauseManager.Pause = false;
+		Time.timeScale = 1.0f;
 		fade.SetColor(0);
 		fade.SetActive(true);
 		Controller.ButtonActive &= ~ButtonType.AllButton;

@@ -54,8 +54,10 @@ public class AdTests
 
             var rand = Play("rand", "appp", "");
             var tag = Regex.Match(rand, "tag==(Adicon2|imobicon|webicon)").Groups[1].Value;
-            var created = new[] { "Adicon2", "imobicon", "webicon" }.ToList().IndexOf(tag) switch { 1 => "ad created: AdImobileIcon over IconBase|", 2 => "ad created: AdWebViewIcon over IconBase|", _ => "" };
-            Assert.Equal(created + string.Format(Sends, "", "", "", "", "", "", "ad shown: ImobileInterstitial|").Replace("||", "|"), Ads(rand));
+            var picked = new[] { nend, imobile, web }[new[] { "Adicon2", "imobicon", "webicon" }.ToList().IndexOf(tag)];
+            string Only(string o, bool icon) { return string.Join("|", Ads(o).Split('|').Where(a => a.StartsWith("send") || a.Contains("Icon") == icon)); }
+            Assert.Equal(Only(picked, true), Only(rand, true));
+            Assert.Equal(string.Format(Sends, "", "", "", "", "", "", "ad shown: ImobileInterstitial|").Replace("||", "|"), Only(rand, false));
             Assert.Contains("android: com.amoad.amoadsdk.unity.WallPlugin.showWall(android.app.Activity)", rand);
         }
     }

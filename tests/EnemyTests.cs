@@ -79,6 +79,11 @@ public class EnemyTests
         Assert.DoesNotContain("sound: ダメージ", o);
         Assert.Contains("label HUD/HP = \"∞\"", o);
         Assert.Contains("position Frame/Block62_185 = (361.4, 416.9, 0)", o);
+
+        // a zombie (HP 3) hit by the level sword (1), then by the transformed one (6), dies
+        o = Play("M.S..d<......./#", "wait:4", "send:Player/OnAttack", "wait:0.5", "send:Player/OnMove/Left", "wait:1", "send:Player/OffMove",
+            "wait:1.5", "send:Player/OnMove/Right", "wait:0.7", "send:Player/OffMove", "send:Player/OnAttack", "wait:0.1");
+        Assert.Contains("[   7.72] sound: 敵ダメージ\n[   7.72] sound: コイン出現", o);
     }
 
     [Fact]
@@ -197,17 +202,20 @@ public class EnemyTests
         var o = Play("So......../#", "wait:0.7", "send:Player/OnAttack", "wait:0.5", "send:Player/OnMove/Right", "wait:0.5",
             "send:Player/OffMove", "dump", "wait:2");
         var d = Dumps(o);
-        Assert.Contains("[   0.85] sound: 無効", o);
+        Assert.Contains("[   0.72] sound: 無効", o);
         Assert.Contains("label HUD/HP = \"5\"", d[0]);
         Assert.Contains("position Player = (112, 416, 0)", d[0]);
-        Assert.Contains("[   2.97] sound: ダメージ", o);
-        Assert.Contains("position Player = (187.4, 416, 0)", d[1]);
+        Assert.Contains("[   2.98] sound: ダメージ", o);
+        Assert.Contains("position Player = (208.6, 421.3, 0)", d[1]);
         Assert.DoesNotContain("敵ダメージ", o);
 
         o = Play(".S./###s....W/#", "wait:1", "send:Player/OnMove/Right", "wait:1.5", "dump", "wait:1");
         Assert.Contains("[   1.83] sound: ダメージ", o);
         Assert.Contains("label HUD/HP = \"4\"", Dumps(o)[0]);
         Assert.Single(Regex.Matches(o, "sound: ダメージ"));
+
+        // four rows above the hand the player is out of its reach
+        Assert.DoesNotContain("sound: ダメージ", Play("S./##./../../o./#", "wait:3"));
     }
 
     [Fact]

@@ -149,7 +149,7 @@ public class GameTests
         {
             var o = Play(run, "Stage01-2", "send:Player/OnMove/Left", "wait:0.5", "send:GameManager/Pause", "wait:1", "dump",
                 "app:pause", "app:resume", "wait:1", "dump", "send:GameManager/Pause", "wait:0.5", "dump",
-                "app:pause", "wait:0.5", "app:resume", "wait:0.5");
+                "app:pause", "wait:0.5", "app:resume", "wait:0.5", "dump", "send:GameManager/OnStageSelect", "wait:1");
             var d = Dumps(o);
             Assert.StartsWith(" at 1.50 ", d[0]);
             Assert.Contains("label HUD/Time = \"00:01\"", d[0]);
@@ -164,6 +164,7 @@ public class GameTests
             Assert.Contains("button PausePanel/Resume on", d[3]);
             Assert.Equal(2, Regex.Matches(o, "sound: ポーズ\n.*\n.*ad shown: ImobileInterstitial").Count);
             Assert.Single(Regex.Matches(o, "sound: 決定"));
+            Assert.Contains("scene loaded: StageSelect", o);
         }
     }
 
