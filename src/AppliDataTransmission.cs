@@ -1,11 +1,10 @@
 using UnityEngine;
 using System;
-using System.Collections;
 using System.Text;
 
 /// <summary>
 /// アプリの集計データ(ログイン、ステージのプレイ・クリア、武器の所持)をサーバーに送る.
-/// 送信はシーンのDataTransmissionのURLへ行う.
+/// 送信はシーンのDataTransmissionが自分のURLへ行う.
 /// </summary>
 public static class AppliDataTransmission {
 
@@ -51,21 +50,6 @@ public static class AppliDataTransmission {
 
         Debug.Log(data.ToString());
 
-        sender.StartCoroutine(Transmission(sender.member_check_url, Crypt.Encrypt(data.ToString())));
-    }
-
-    private static IEnumerator Transmission(string url, string cryptdata) {
-        WWWForm form = new WWWForm();
-        form.AddField("d", cryptdata);
-
-        using (var www = new WWW(url, form)) {
-            yield return www;
-
-            if (string.IsNullOrEmpty(www.error)) {
-                Debug.Log("成功 : " + www.text);
-            } else {
-                Debug.LogWarning("エラー : " + www.error);
-            }
-        }
+        sender.StartCoroutine("Transmission", Crypt.Encrypt(data.ToString()));
     }
 }

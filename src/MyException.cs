@@ -14,11 +14,6 @@ public static class MyException
         return (Convert.ToInt64(value) & Convert.ToInt64(flag)) != 0;
     }
 
-    public static bool HasFlag(int value, int flag)
-    {
-        return (value & flag) != 0;
-    }
-
     /// <summary>
     /// スプライトのアルファ値を変更
     /// </summary>

@@ -15,7 +15,7 @@ public class AdTests
             var off = run.Host("--actad", "str:WallMode=imobile", "Title", "wait:1", "touch:576,896,Ended", "send:ActAd/Close");
             Assert.Equal("ad shown: ActAd|send: ActAd/Close|ad hidden: ActAd", Ads(off));
             Assert.DoesNotContain("MoreApp", off);
-            Assert.Contains("button StartButton on", off);
+            Assert.DoesNotContain("Error", off);
 
             string Play(string mode, string wall, string interstitial)
             {

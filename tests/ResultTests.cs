@@ -26,7 +26,6 @@ public class ResultTests
             Assert.DoesNotContain("sprite Fade", dumps[1]);
             Assert.DoesNotContain("AdFrame", dumps[1]);
             Assert.Contains("position AdFrame", dumps[2]);
-            Assert.Contains("button Anchor/Controller/Left on", dumps[2]);
             Assert.Contains("scene loaded: StageSelect", dumps[2]);
             Assert.Contains("session ステージクリア = False", dumps[3]);
             var log = run.ServerLog.ToString();

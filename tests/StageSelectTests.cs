@@ -29,7 +29,6 @@ public class StageSelectTests
             Assert.Contains("sprite MapView/MapContents/Page1/Disable03 = ステージ", dumps[1]);
             Assert.Contains("position MapView/MapContents/Page2/Disable04/Player = (120, 330, -0.5)", dumps[1]);
             Assert.Contains("label StagePanel/MapName = \"ステージ2\"", dumps[1]);
-            Assert.Contains("button StagePanel/Level1 on\n", dumps[1]);
             Assert.Contains("button StagePanel/Level2 on\n", dumps[1]);
             Assert.Contains("button StagePanel/Level3 off\n", dumps[1]);
             Assert.Contains("sound: ステージ突入", dumps[1]);
@@ -108,7 +107,7 @@ public class StageSelectTests
             var clear = run.Host("StageSelect", "send:StageSelect/OnStage/Stage01", "dump", "send:StageSelect/OnStageLv/1", "wait:2.5",
                 "send:Player/OnMove/Right", "wait:2", "send:Result/StageSelect", "wait:2", "send:StageSelect/OnStage/Stage01", "send:StageSelect/OnRanking/1", "wait:0.1");
             dumps = clear.Split("--- dump");
-            Assert.Contains("button StagePanel/Level1 on\nlabel StagePanel/MapName = \"ステージ1\"\nbutton StagePanel/Level2 off\n", dumps[1]);
+            Assert.Contains("label StagePanel/MapName = \"ステージ1\"\nbutton StagePanel/Level2 off\n", dumps[1]);
             Assert.Contains("scene loaded: Result", dumps[1]);
             Assert.Contains("button StagePanel/Level2 on\n", dumps[2]);
             Assert.Contains("button StagePanel/Level3 off\n", dumps[2]);

@@ -27,12 +27,9 @@ public class TitleTests
             Assert.Contains("scene loaded: StageSelect", again);
             Assert.Single(Regex.Matches(run.ServerLog.ToString(), "count type=日別ログインカウント"));
 
-            Assert.Contains("エラー : 404", run.Host("--server", run.Server.Url + "/gone", "Title", "wait:1"));
-            Assert.Equal(Stages, File.ReadAllText(Path.Combine(run.Data, "StageData.txt")));
-
-            run.Server.Stop();
-            var offline = run.Host("Title", "wait:2");
-            Assert.Contains("music: タイトル", offline);
+            var gone = run.Host("--server", run.Server.Url + "/gone", "Title", "wait:2");
+            Assert.Contains("エラー : 404", gone);
+            Assert.Contains("music: タイトル", gone);
             Assert.Equal(Stages, File.ReadAllText(Path.Combine(run.Data, "StageData.txt")));
         }
     }

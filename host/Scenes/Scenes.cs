@@ -21,9 +21,9 @@ public static partial class Scenes
     }
 
     /// <summary>The screen's pixel camera tagged MainCamera (its position is the screen's bottom-left corner).</summary>
-    static Camera MainCamera(string name = "Main Camera")
+    static Camera MainCamera()
     {
-        var cam = Build.Obj(name).Add<Camera>();
+        var cam = Build.Obj("Main Camera").Add<Camera>();
         cam.tag = "MainCamera";
         return cam;
     }
@@ -45,7 +45,7 @@ public static partial class Scenes
     /// <summary>A full-screen black fade sprite.</summary>
     static tk2dSprite Fade(string name = "Fade")
     {
-        var c = new tk2dSpriteCollectionData("黒");
+        var c = Sprites("黒");
         c.spriteDefinitions[0].size = new Vector2(Screen.width, Screen.height);
         var s = Sprite(Build.Obj(name, null, Screen.width / 2f, Screen.height / 2f, -10f), c, "黒");
         s.color = Color.black;

@@ -172,7 +172,7 @@ namespace Server {
                 Answer(ctx, 400, "bad data", "error: neither play data nor count event: " + fields);
                 return;
             }
-            Answer(ctx, 200, "OK", took);
+            Answer(ctx, 200, took, took);
         }
 
         private static string Decrypt(string base64) {

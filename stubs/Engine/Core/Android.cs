@@ -10,7 +10,7 @@ namespace UnityEngine
         readonly string className;
         readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className)
         {
             this.className = className;
             Engine.Log("android: new " + className);

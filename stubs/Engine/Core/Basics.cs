@@ -13,7 +13,6 @@ namespace UnityEngine
         static float levelStart;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float fixedDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get { return time - levelStart; } }
         public static float timeScale { get; set; } = 1f;

@@ -65,7 +65,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
     }
 }

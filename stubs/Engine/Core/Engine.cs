@@ -13,12 +13,12 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         static string pendingLevel;
         static bool building;
 
-        class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
+        class Invocation { public MonoBehaviour target; public string method; public float due; }
 
         /// <summary>Where events are printed with the game time (null: nowhere).</summary>
         public static TextWriter Output { get; set; }
@@ -65,7 +65,7 @@ namespace UnityEngine
             if (Time.timeScale > 0f)
             {
                 CallAll("FixedUpdate");
-                Physics.Simulate(Time.fixedDeltaTime);
+                Physics.Simulate(Time.deltaTime);
             }
             Input.BeginFrame();
             RunStarts();
@@ -115,11 +115,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new Invocation { target = target, method = method, due = Time.time + time });
         }
-        internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && (method == null || i.method == method)); }
+        internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && i.method == method); }
 
         static void RunInvokes()
         {
@@ -127,7 +127,7 @@ namespace UnityEngine
             {
                 if (i.target.destroyed) { invokes.Remove(i); continue; }
                 if (Time.time < i.due || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!Messages.Call(i.target, i.method, null, false))
                     Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
             }
@@ -135,8 +135,7 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            foreach (var d in destroyQueue.ToArray())
-                if (d.Value <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.Key); }
+            foreach (var d in destroyQueue.ToArray()) { destroyQueue.Remove(d); DestroyNow(d); }
             if (pendingLevel != null) LoadPending();
         }
 
@@ -150,7 +149,7 @@ namespace UnityEngine
                 return;
             }
             foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(g);
-            destroyQueue.RemoveAll(d => d.Key.destroyed);
+            destroyQueue.RemoveAll(d => d.destroyed);
             Time.LevelLoaded();
             Application.loadedLevelName = name;
             var before = objects.Count;
@@ -225,7 +224,7 @@ namespace UnityEngine
         }
 
         // ---- destroying ----
-        internal static void QueueDestroy(Object o, float t) { destroyQueue.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
+        internal static void QueueDestroy(Object o) { destroyQueue.Add(o); }
 
         internal static void DestroyNow(Object o)
         {

@@ -12,14 +12,13 @@ namespace UnityEngine
         internal Transform _transform;
         bool _activeSelf = true;
 
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             _transform = new Transform();
             _transform.go = this;
             components.Add(_transform);
             Engine.Register(this);
-            foreach (var t in types) AddComponent(t);
         }
 
         public Transform transform { get { return _transform; } }

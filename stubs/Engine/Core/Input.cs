@@ -47,7 +47,6 @@ namespace UnityEngine
                 var down = mouseDown;
                 mouseDown = null;
                 down.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-                if (HitObject(t.position) == down) down.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
             }
         }
 

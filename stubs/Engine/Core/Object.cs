@@ -28,8 +28,7 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object u ? this == u : (o == null && destroyed); }
         public override int GetHashCode() { return id; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (obj != null) Engine.QueueDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (obj != null) Engine.QueueDestroy(obj); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Instantiate(original, null, null); }

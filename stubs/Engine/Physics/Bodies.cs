@@ -88,7 +88,7 @@ namespace UnityEngine
         public Collider otherCollider { get; internal set; }
     }
 
-    /// <summary>What OnCollisionEnter/Stay/Exit receive: the other side (gameObject and transform are its body's when it has one) and the contact.</summary>
+    /// <summary>What OnCollisionEnter/Stay receive: the other side (gameObject and transform are its body's when it has one) and the contact.</summary>
     public class Collision
     {
         public Collider collider { get; internal set; }

@@ -1,6 +1,6 @@
 // Stand-in for the engine's physics (plain axis-aligned boxes). Each fixed step every dynamic body
 // falls by gravity, moves axis by axis (x, y, then z unresolved) and is pushed out of the solid boxes
-// it moved into; then the touching pairs get OnCollisionEnter/Stay/Exit or OnTriggerEnter/Stay/Exit on
+// it moved into; then the touching pairs get OnCollisionEnter/Stay or OnTriggerEnter/Stay on
 // both sides; a body resting on a solid is slowed by friction. Linecast and Raycast test the segment
 // or ray against the collider boxes.
 using System;
@@ -35,7 +35,7 @@ namespace UnityEngine
             pairs.Clear();
         }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
+        public static void IgnoreLayerCollision(int layer1, int layer2) { ignored[layer1, layer2] = ignored[layer2, layer1] = true; }
         static bool Ignored(Collider a, Collider b) { return ignored[a.gameObject.layer & 31, b.gameObject.layer & 31]; }
 
         // ---- the step ----
@@ -175,8 +175,6 @@ namespace UnityEngine
             }
             var events = new List<KeyValuePair<Pair, string>>();
             foreach (var kv in now) events.Add(new KeyValuePair<Pair, string>(kv.Value, pairs.ContainsKey(kv.Key) ? "Stay" : "Enter"));
-            foreach (var kv in pairs)
-                if (!now.ContainsKey(kv.Key) && Active(kv.Value.a) && Active(kv.Value.b)) events.Add(new KeyValuePair<Pair, string>(kv.Value, "Exit"));
             pairs = now;
             foreach (var ev in events)
             {
@@ -185,8 +183,6 @@ namespace UnityEngine
                 Deliver(ev.Key.b, ev.Key.a, name, ev.Key.trigger);
             }
         }
-
-        static bool Active(Collider c) { return c != null && c.gameObject.activeInHierarchy; }
 
         // to the collider's object and, for a child collider, to its body's object as well
         static void Deliver(Collider me, Collider other, string name, bool trigger)
@@ -216,8 +212,7 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out _, layerMask); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { return Cast(start, end - start, 1f, layerMask, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(ray.origin, ray.direction, maxDistance, layerMask, out hitInfo); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out hitInfo); }
 
         // nearest box entered along origin + t*dir, t in [0, limit]; a box holding the origin is not hit
         static bool Cast(Vector3 origin, Vector3 dir, float limit, int layerMask, out RaycastHit hit)

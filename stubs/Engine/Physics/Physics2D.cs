@@ -27,37 +27,35 @@ namespace UnityEngine
     {
         const int DefaultRaycastLayers = ~4;
 
-        static bool Live(Component comp, int layerMask, out Collider2D c)
+        static bool Live(Component comp, out Collider2D c)
         {
             c = comp as Collider2D;
-            return c != null && !c.destroyed && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0;
+            return c != null && !c.destroyed && c.gameObject.activeInHierarchy && (DefaultRaycastLayers & (1 << c.gameObject.layer)) != 0;
         }
 
-        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        public static Collider2D OverlapPoint(Vector2 point)
         {
             foreach (var comp in Engine.components)
             {
-                if (!Live(comp, layerMask, out var c)) continue;
+                if (!Live(comp, out var c)) continue;
                 var b = c.bounds;
                 if (point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y) return c;
             }
             return null;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
         /// <summary>The nearest box along the ray in x,y; a box holding the origin is hit at distance 0.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
             var dir = direction.normalized;
             var hit = default(RaycastHit2D);
             float best = float.PositiveInfinity;
             foreach (var comp in Engine.components)
             {
-                if (!Live(comp, layerMask, out var c)) continue;
+                if (!Live(comp, out var c)) continue;
                 if (!Physics.Slab(c.bounds, origin, dir, 2, out float t)) continue;
                 t = Math.Max(t, 0f);
-                if (t > distance || t >= best) continue;
+                if (t >= best) continue;
                 best = t;
                 hit = new RaycastHit2D { collider = c };
             }
