@@ -172,6 +172,8 @@ public static class Host
         if (sprite != null && go.renderer.enabled) output.WriteLine("sprite " + path + " = " + sprite.GetCurrentSpriteDef().name + Alpha(sprite.color));
         var button = go.GetComponent<UIButton>();
         if (button != null) output.WriteLine("button " + path + (button.isEnabled ? " on" : " off"));
+        var scroll = go.GetComponent<LoopTextueOffset>();
+        if (scroll != null) output.WriteLine("offset " + path + " = " + scroll.renderer.material.mainTextureOffset.x.ToString("0.###", CultureInfo.InvariantCulture));
         if (Build.Tracked.Contains(go) || go.GetComponent<EnemyBase>() != null || go.GetComponent<SmoleCoin>() != null) output.WriteLine("position " + path + " = " + Show(t.position));
         foreach (Transform c in t) DumpObject(c, path + "/" + c.name, output);
     }

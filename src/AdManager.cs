@@ -692,7 +692,7 @@ public class AdManager : Singleton<AdManager>
 
 		case "imobile":
 			nendadicon.Show ();
-			nendadicon2.Show ();
+			adimobileicon.Show ();
 			break;
 		
 		case "webview":

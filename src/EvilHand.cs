@@ -113,10 +113,10 @@ public class EvilHand : EnemyBase {
 		float dir = player.Position.x > Position.x ? 1 : -1;
 
 		//プレイヤーにあたった
-		other.gameObject.SendMessage("EnemyDamage",Params.contact,SendMessageOptions.RequireReceiver);
+		player.CacheGameObject.SendMessage("EnemyDamage",Params.contact,SendMessageOptions.RequireReceiver);
 
 		//吹き飛ばす
-		MyException.ZRoteBlowOff(other.gameObject,new Vector3(dir , 0 , 0) + Vector3.up,200f);
+		MyException.ZRoteBlowOff(player.CacheGameObject,new Vector3(dir , 0 , 0) + Vector3.up,200f);
 	}
 
 	//攻撃イベント時

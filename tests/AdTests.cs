@@ -39,7 +39,7 @@ public class AdTests
             var imobile = Play("imobile", "imobile", "imobile");
             Assert.Equal("ad created: AdImobileIcon over IconBase|ad created: imobileAdBanner over BannerBase|ad created: imobileAdBigBanner over BigBannerBase|"
                 + "ad shown: imobileAdBigBanner|" + string.Format(Sends, "ad hidden: imobileAdBigBanner|ad shown: AdNendIcon|ad shown: AdImobileIcon|ad shown: imobileAdBanner",
-                "ad hidden: AdNendIcon|ad hidden: AdImobileIcon", "ad shown: AdNendIcon|ad shown: AdNendIcon2", "ad hidden: AdNendIcon|ad hidden: AdImobileIcon",
+                "ad hidden: AdNendIcon|ad hidden: AdImobileIcon", "ad shown: AdNendIcon|ad shown: AdImobileIcon", "ad hidden: AdNendIcon|ad hidden: AdImobileIcon",
                 "ad hidden: imobileAdBanner", "ad hidden: imobileAdBanner|ad destroyed: imobileAdBanner|ad hidden: imobileAdBigBanner|",
                 "ad shown: ImobileInterstitial|ad shown: ImobileWall|"), Ads(imobile));
             Assert.Contains("tag==imobicon", imobile);

@@ -59,18 +59,16 @@ public class ComponentTests
     }
 
     [Fact]
-    public void FadeManagerFadesAndLoadsAsItsMethodsSayAndASecondOneDestroysItself()
+    public void FadeManagerFadesAndLoadsAsItsMethodsSay()
     {
         using (var run = new Run())
         {
-            var o = run.Host("--app", "editor", "MapEditor", "dump", "wait:0.05", "send:FadeManager2/get_isFading",
+            var o = run.Host("--app", "editor", "MapEditor", "dump", "wait:0.05",
                 "send:FadeManager/SetFadeTexture", "dump", "send:FadeManager/HalfLoadLevel/0.5", "send:FadeManager/get_isFading", "wait:0.25", "dump",
                 "wait:0.3", "send:FadeManager/get_isFading", "dump", "send:FadeManager/SetHalfTexture/true", "dump",
                 "send:FadeManager/GraduallyBrightly/0.5", "wait:0.25", "dump", "wait:0.3", "send:FadeManager/get_isFading", "dump",
                 "send:FadeManager/SetFadeTexture", "send:FadeManager/LoadLevel/Title/0.5/0.26/black", "send:FadeManager/get_isFading", "wait:0.5", "dump", "wait:0.3");
             var d = Dumps(o);
-            Assert.Contains("sprite FadeManager2/Black", d[1]);
-            Assert.Contains("Error: send: no active object FadeManager2", d[1]);
             Assert.Contains("sprite Fade = 黒\n", d[2]);
             Assert.Contains("returned: True", d[2]);
             Assert.Contains("sprite Fade = 黒 alpha 0.5\n", d[3]);

@@ -19,12 +19,15 @@ public class CutsceneTests
     {
         using (var run = new Run())
         {
-            var log = run.Host("Prologue", "wait:12", "dump", "wait:63");
+            var log = run.Host("Prologue", "wait:11.5", "dump", "wait:0.5", "dump", "wait:63");
             Assert.Contains("label TextWindow/NameBox/NameLabel = \"魔王\"\nlabel TextWindow/TextLabel = \"くっくっく…\\nついに究極の魔法が完成した。\"", log);
             // 12 letters 3 frames apart 0.5 s after the window opens, 1.5 s hold, 0.5 s to the mask
             Assert.Matches(@"\[   3\.52\] sound: レベルアップ\n\[   4\.05\] sound: 文字送り\n(.*\n){10}\[   4\.60\] sound: 文字送り\n", log);
             Assert.Matches("(?s)サンダー.*レベルアップ.*music: オープニング1.*速報.*呪いの魔法.*地震.*反射.*music stop.*オープニング2.*カエレポート.*music stop.*scene loaded: Tutorial1", log);
             Assert.Equal(351, Letters(log));
+            Assert.Matches("sprite OP2/Attention = 速報 alpha 0.53\n(.|\n)*sprite OP2/Attention = 速報 alpha 0.47\n", log);
+            Assert.Contains("label TextWindow/NameBox/NameLabel = \"魔王\"\nlabel TextWindow/TextLabel = \"勇者をか弱い娘にして\"",
+                run.Host("Prologue", "send:Devil/OnFront", "wait:0.5"));
 
             var skip = run.Host("session:ヒントボタン=1", "Prologue", "wait:5", "send:OP/OnSkip/SkipButton", "wait:0.1", "dump", "wait:2");
             Assert.Contains("sound: 決定", skip);

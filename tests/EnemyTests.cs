@@ -208,6 +208,7 @@ public class EnemyTests
         Assert.Contains("[   2.98] sound: ダメージ", o);
         Assert.Contains("position Player = (208.6, 421.3, 0)", d[1]);
         Assert.DoesNotContain("敵ダメージ", o);
+        Assert.DoesNotContain("has no receiver", o); // the foot's contact hurts the player, not the foot
 
         o = Play(".S./###s....W/#", "wait:1", "send:Player/OnMove/Right", "wait:1.5", "dump", "wait:1");
         Assert.Contains("[   1.83] sound: ダメージ", o);

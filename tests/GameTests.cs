@@ -148,7 +148,8 @@ public class GameTests
         {
             var o = Play(run, "Stage01-2", "send:Player/OnMove/Left", "wait:0.5", "send:GameManager/Pause", "wait:1", "dump",
                 "app:pause", "app:resume", "wait:1", "dump", "send:GameManager/Pause", "wait:0.5", "dump",
-                "app:pause", "wait:0.5", "app:resume", "wait:0.5", "dump", "send:GameManager/OnStageSelect", "wait:1");
+                "app:pause", "wait:0.5", "app:resume", "wait:0.5", "dump",
+                "send:Sound/OffActiveSprite", "dump", "send:Sound/OnActiveSprite", "dump", "send:Option/OnButtonEnter/CloseBtn", "dump", "send:GameManager/OnStageSelect", "wait:1");
             var d = Dumps(o);
             Assert.StartsWith(" at 1.50 ", d[0]);
             Assert.Contains("label HUD/Time = \"00:01\"", d[0]);
@@ -161,6 +162,9 @@ public class GameTests
             Assert.DoesNotContain("PausePanel", d[2]);
             Assert.StartsWith(" at 2.00 ", d[3]);
             Assert.Contains("button PausePanel/Resume on", d[3]);
+            Assert.Contains("uisprite PausePanel/Option/Window/Sound/Check = チェック alpha 0\n", d[4]);
+            Assert.Contains("uisprite PausePanel/Option/Window/Sound/Check = チェック\n", d[5]);
+            Assert.DoesNotContain("Option/Window", d[6]);
             Assert.Equal(2, Regex.Matches(o, "sound: ポーズ\n.*\n.*ad shown: ImobileInterstitial").Count);
             Assert.Single(Regex.Matches(o, "sound: 決定"));
             Assert.Contains("scene loaded: StageSelect", o);
@@ -187,6 +191,7 @@ public class GameTests
             Assert.Matches("label HUD/HP = \"0\"(.|\n)*sprite Player = 魔王ゲームオーバー(.|\n)*scene loaded: Result", hp);
 
             Assert.Contains("scene loaded: MagicOrb", Play(run, "Stage03-4", "send:Player/OnMove/Right", "wait:3"));
+            Assert.DoesNotContain("MagicOrb", Play(run, "Stage03-4 str:クリアステージ=03-4", "send:Player/OnMove/Right", "wait:3"));
             Assert.Contains("scene loaded: MapEditor", Play(run, "Stage03-4 --app editor", "send:Player/OnMove/Right", "wait:3"));
         }
     }

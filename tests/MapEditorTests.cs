@@ -43,6 +43,10 @@ public class MapEditorTests
             Assert.Contains("session ステージLv = 1\n", d[5]);
             Assert.Matches("(?s)scene loaded: Game.*sound: ゴール.*scene loaded: MapEditor", edit);
 
+            // a saved rotation comes back with the stage: turned once more it is saved as 180 on z
+            run.Host(Editor("MapEditor", "wait:0.05", Stage32, "touch:96,352,Began", "send:MapEditor/Rotation", "send:MapEditor/DataCreate"));
+            Assert.Equal("1-0,180,180", File.ReadAllText(file).Split('&')[1].Split('$')[211]);
+
             var play = run.Host(Editor("session:プレイステージ=Stage03-2", "MapEditor", "wait:0.05", Stage32, "send:MapEditor/AllDelete",
                 "send:MapEditor/TabControl/Gimmicks", "send:MapEditor/LeftMove", "dump", Enumerable.Repeat("send:MapEditor/RightMove", 21).ToArray(),
                 "touch:32,800,Began", "send:MapEditor/SetBlock/ブロック02", "dump", "send:EditorToPlay/OnTap", "wait:0.2", "dump", "wait:1.2",

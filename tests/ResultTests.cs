@@ -36,11 +36,12 @@ public class ResultTests
             Assert.Contains("prefs クリアステージ = 01-1,02-3\n", again);
             Assert.Contains("prefs 総コイン = 174\n", again);
 
-            var over = run.Host("session:取得コイン=7", "Result", "wait:2");
+            var over = run.Host("session:取得コイン=7", "Result", "wait:2", "dump", "send:Result/Retry", "wait:1");
             Assert.Contains("label Over/StopLabel = \"やめる\"", over);
             Assert.DoesNotContain("label Clear/", over);
             Assert.Contains("prefs 総コイン = 177\n", over);
             Assert.Contains("prefs RetryCnt = 3\n", over);
+            Assert.Contains("scene loaded: Game", over);
             Assert.Equal(2, Regex.Matches(run.ServerLog.ToString(), " play hash=").Count);
         }
     }

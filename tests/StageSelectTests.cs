@@ -10,7 +10,10 @@ public class StageSelectTests
     {
         using (var run = new Run())
         {
-            var first = run.Host("StageSelect", "wait:0.1", "send:StageSelect/OnHint");
+            var first = run.Host("StageSelect", "wait:1", "dump", "send:StageSelect/OnBridgeArrow", "wait:0.2", "dump", "wait:1", "send:StageSelect/OnHint");
+            // the sea stops while the map moves and scrolls on after it
+            Assert.Equal(2, Regex.Matches(first, "offset Sea1 = 0.05\n").Count);
+            Assert.Contains("offset Sea1 = 0.094\n", first);
             Assert.Contains("button TutorialPanel/TutorialClose on", first);
             Assert.Contains("button HintPanel/Tutorial2Button off", first);
 
@@ -24,6 +27,7 @@ public class StageSelectTests
             Assert.Single(Regex.Matches(map, "sound: 解放"));
             Assert.Contains("ui: centre on Page2", map);
             Assert.Contains("prefs クリアマップ番号_01 = 1\n", dumps[1]);
+            Assert.DoesNotContain("Review/", dumps[1]);
             Assert.Contains("button MapView/MapContents/Page1/Stage02 on", dumps[1]);
             Assert.DoesNotContain("Stage03", dumps[1]);
             Assert.Contains("sprite MapView/MapContents/Page1/Disable03 = ステージ", dumps[1]);
@@ -51,6 +55,8 @@ public class StageSelectTests
             Assert.Contains("uisprite UpdateText/UpdateWindow = \n", dumps[2]);
             Assert.Contains("session ヒントボタン = 1\n", dumps[3]);
             Assert.Contains("scene loaded: Prologue", again);
+            foreach (var scene in new[] { "Tutorial1", "Tutorial2" })
+                Assert.Contains("scene loaded: " + scene, run.Host("StageSelect", "send:StageSelect/On" + scene, "wait:0.6"));
         }
     }
 
@@ -64,6 +70,7 @@ public class StageSelectTests
             var dumps = shop.Split("--- dump");
             Assert.Contains("label ShopPanel/Weapons/Lv4/Coin = \"6,000\"", dumps[1]);
             Assert.Contains("uisprite ShopPanel/Weapons/Lv4BuyStop/Buy/BuyActive = \n", dumps[1]);
+            Assert.Contains("position ShopPanel/Weapons/Lv4BuyStop = (600, 0, 0)", dumps[1]); // beside Lv4, before Lv5
             Assert.Contains("uisprite ShopPanel/Weapons/Lv3/NotSelectLv3 = \n", dumps[1]);
             Assert.Contains("uisprite ShopPanel/Weapons/Lv3BuyStop/Buy/BuyActive =  (hidden)", dumps[2]);
             Assert.Contains("prefs 総コイン = 0\n", dumps[3]);

@@ -1,7 +1,7 @@
 // The small components, each in the scene that fits it: in Result the share buttons (OnButton on a
 // collider, telling Social), Fade2D on the fade and a clear effect that ends itself (EffectAnimation);
 // in the Game's pause panel the option window with its sound mark (SetActiveSprite); in the MapEditor
-// the scroll arrows that repeat while pressed (RepeatButton) and a second FadeManager; in the Prologue
+// the scroll arrows that repeat while pressed (RepeatButton); in the Prologue
 // the attention, blinking by a clip keyed through tk2dAnimationColor.
 using UnityEngine;
 
@@ -49,8 +49,6 @@ public static partial class Scenes
             b.Add<UIEventTrigger>().onPress.Add(new EventDelegate(editor, method));
             b.Add<RepeatButton>();
         }
-        var second = Build.Obj("FadeManager2");
-        second.Add<FadeManager>().blackTexture = Sprite(Build.Obj("Black", second), Sprites("黒"), "黒");
     }
 
     static void Blink(GameObject go)

@@ -76,10 +76,13 @@ public static partial class Scenes
             }).ToArray(),
         };
 
-        // shop: the weapons Lv2..Lv5 in the grid (武器 + name is the PlayerPrefs key), the buy-stop beside it
+        // shop: the weapons Lv2..Lv5 in the grid sorted by name (武器 + name is the PlayerPrefs key), so the
+        // buy-stop, renamed after the weapon, sits beside it
         var shop = Panel("ShopPanel");
         var grid = Build.Obj("Weapons", shop).Add<UIGrid>();
+        grid.sorted = true;
         var buystop = Build.Inactive(Build.Obj("BuyStop", shop));
+        Build.Tracked.Add(buystop);
         var buy = Button("Buy", buystop);
         buystop.Add<WeaponBuyStop>().Set("buy", buy).Set("stop", Button("Stop", buystop));
         var coins = weapons.Select(w => new S.ShopContents.Coins { name = w.Item1, coin = w.Item2, coin_label = Label("Coin", Button(w.Item1, grid.gameObject).gameObject) }).ToArray();

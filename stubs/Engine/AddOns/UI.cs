@@ -97,10 +97,11 @@ public class UIPopupList : MonoBehaviour
     void Start() { if (string.IsNullOrEmpty(value) && items.Count > 0) value = items[0]; }
 }
 
-/// <summary>Lays out its active children in order, in one row, by localPosition.</summary>
+/// <summary>Lays out its active children in order (by name when sorted), in one row, by localPosition.</summary>
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
+    public bool sorted;
 
     void Start() { Reposition(); }
 
@@ -108,6 +109,7 @@ public class UIGrid : MonoBehaviour
     {
         var list = new List<Transform>();
         foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
+        if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         return list;
     }
 
