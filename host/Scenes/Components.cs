@@ -33,8 +33,8 @@ public static partial class Scenes
         var option = Build.Obj("Option", panel).Add<Option>();
         var window = Build.Obj("Window", option.gameObject);
         var c = Sprites("BGM音量", "SE音量");
-        option.bgm_volume = Sprite(Build.Obj("BGMVolume", window), c, "BGM音量");
-        option.se_volume = Sprite(Build.Obj("SEVolume", window), c, "SE音量");
+        Sprite(Build.Obj("BGMVolume", window), c, "BGM音量");
+        Sprite(Build.Obj("SEVolume", window), c, "SE音量");
         Button("CloseBtn", window);
         var mark = Build.Obj("Sound", window).Add<SetActiveSprite>();
         mark.target = Build.Obj("Check", mark.gameObject).Add<UISprite>();

@@ -77,7 +77,9 @@ public static partial class Scenes
 
         var manager = Build.Obj("GameManager");
         var panel = Build.Inactive(Build.Obj("PausePanel"));
-        manager.Add<PauseManager>().Set("pause", panel).Set("button", new[] { Button("Resume", panel), Button("StageSelect", panel) });
+        manager.Add<PauseManager>().Set("pause", panel);
+        Button("Resume", panel);
+        Button("StageSelect", panel);
         OptionWindow(panel);
         var game = manager.Add<GameManager>();
         game.アプリ種類 = Host.App;

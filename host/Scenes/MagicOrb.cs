@@ -28,7 +28,7 @@ public static partial class Scenes
         ep.attack = attack.Add<PlayerAttack>();
         ep.magic = Build.Obj("Magic", player).Add<PlayerMagic>();
         ep.front = front.transform;
-        ep.body = player.Add<BoxCollider>().Set("size", new Vector3(64f, 64f, 1f));
+        player.Add<BoxCollider>().Set("size", new Vector3(64f, 64f, 1f));
         ep.view_camera = camera;
 
         var box = Build.Obj("Box", null, 296f, 232f);

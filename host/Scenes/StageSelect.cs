@@ -84,7 +84,8 @@ public static partial class Scenes
         var buystop = Build.Inactive(Build.Obj("BuyStop", shop));
         Build.Tracked.Add(buystop);
         var buy = Button("Buy", buystop);
-        buystop.Add<WeaponBuyStop>().Set("buy", buy).Set("stop", Button("Stop", buystop));
+        buystop.Add<WeaponBuyStop>();
+        Button("Stop", buystop);
         var coins = weapons.Select(w => new S.ShopContents.Coins { name = w.Item1, coin = w.Item2, coin_label = Label("Coin", Button(w.Item1, grid.gameObject).gameObject) }).ToArray();
         var notselect = grid.transform.Cast<Transform>().Select(t => Widget("NotSelect" + t.name, t.gameObject)).ToArray();
         foreach (var n in notselect) n.enabled = false;

@@ -18,7 +18,7 @@ public class tk2dSpriteCollectionData : UnityEngine.Object
     public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
     /// <summary>A collection of the given sprite names, each 64x64 pixels.</summary>
-    public tk2dSpriteCollectionData(params string[] names)
+    public tk2dSpriteCollectionData(string[] names)
     {
         spriteDefinitions = Array.ConvertAll(names, n => new tk2dSpriteDefinition { name = n });
     }
@@ -41,9 +41,9 @@ public class tk2dSprite : MonoBehaviour, ISized
     [SerializeField] Color _color = Color.white;
     [SerializeField] Vector3 _scale = Vector3.one;
 
-    public tk2dSpriteCollectionData Collection { get { return collection; } set { collection = value; } }
+    public tk2dSpriteCollectionData Collection { set { collection = value; } }
     public Color color { get { return _color; } set { _color = value; } }
-    public Vector3 scale { get { return _scale; } set { _scale = value; } }
+    public Vector3 scale { set { _scale = value; } }
 
     /// <summary>Shows the named sprite; false (and the current sprite kept) when the collection has no such name.</summary>
     public bool SetSprite(string spriteName)

@@ -48,17 +48,17 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        /// <summary>This object's and all its children's components (the game always asks for inactive ones too).</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            Collect(_transform, list, includeInactive);
+            Collect(_transform, list);
             return list.ToArray();
         }
-        static void Collect<T>(Transform t, List<T> list, bool inactive)
+        static void Collect<T>(Transform t, List<T> list)
         {
-            if (!inactive && !t.gameObject.activeInHierarchy) return;
             list.AddRange(t.gameObject.GetComponents<T>());
-            foreach (Transform c in t) Collect(c, list, inactive);
+            foreach (Transform c in t) Collect(c, list);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

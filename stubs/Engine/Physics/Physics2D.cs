@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         [SerializeField] Vector2 m_Size = Vector2.one;
 
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector2 size { set { m_Size = value; } }
         public override Bounds bounds { get { return Shape.WorldBox(transform, Vector3.zero, new Vector3(m_Size.x, m_Size.y, 0f)); } }
     }
 
