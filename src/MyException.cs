@@ -56,14 +56,14 @@ public static class MyException
     }
 
     /// <summary>
-    /// 重力のオンオフ(オフの時は止めて指定の軸を固定、オンの時は指定の軸の固定を外す)
+    /// 重力のオンオフ(オフの時は止めて指定の軸を固定、オンの時は指定の軸とXYの固定を外して落ちる状態に戻す)
     /// </summary>
     public static void SetGravity(Rigidbody rigidbody, bool gravity, RigidbodyConstraints constraints)
     {
         rigidbody.useGravity = gravity;
         if (gravity)
         {
-            rigidbody.constraints &= ~constraints;
+            rigidbody.constraints &= ~(constraints | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY);
         }
         else
         {

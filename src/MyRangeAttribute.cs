@@ -6,12 +6,7 @@ using UnityEngine;
 [System.AttributeUsage(System.AttributeTargets.Field)]
 public class MyRangeAttribute : PropertyAttribute
 {
-    public readonly float min;
-    public readonly float max;
-
     public MyRangeAttribute(float min, float max)
     {
-        this.min = min;
-        this.max = max;
     }
 }

@@ -7,7 +7,6 @@ public class TextureOffset : LoopTextueOffset
 {
 	public bool loop
 	{
-		get { return enabled; }
 		set { enabled = value; }
 	}
 }

@@ -49,6 +49,12 @@ public class EnemyTests
         Assert.Contains("session クリアタイム = 4\nsession スコア = 2060\n", o);
         Assert.Contains("session 取得コイン = 10\n", o);
 
+        // a coin back in the pool falls free again: the next death throws it sideways too
+        o = Play(".i.S.....i/#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMove/Left", "send:Player/OffMove", "send:Player/OnMagic",
+            "wait:9.5", "send:Player/OnMove/Right", "send:Player/OffMove", "send:Player/OnMagic", "wait:1.8");
+        Assert.Equal(2, Regex.Matches(o, "sound: コイン出現").Count);
+        Assert.DoesNotContain("position SmoleCoin(Clone) = (608, 396, 0)", o);
+
         // a dragon (no stomp): 無効 and bounce; its contact (2) with knock-back; the sword's power 1
         o = Play("S.l......./#", "wait:1", "send:Player/Jump", "send:Player/OnMove/Right", "wait:0.9", "send:Player/OffMove", "dump",
             "wait:0.5", "send:Player/OnMove/Right", "wait:0.5", "dump", "send:Player/OffMove", "send:Player/OnAttack", "wait:0.1");
