@@ -31,8 +31,9 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-        /// <summary>The world axis-aligned box of the collider.</summary>
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        /// <summary>The world axis-aligned box of the collider; empty while it is disabled or its object inactive.</summary>
+        public Bounds bounds { get { return enabled && gameObject.activeInHierarchy ? Box : new Bounds(Vector3.zero, Vector3.zero); } }
+        internal virtual Bounds Box { get { return new Bounds(transform.position, Vector3.zero); } }
         internal virtual Vector3 ShapeA { get { return Vector3.zero; } }   // what the box depends on besides
         internal virtual Vector3 ShapeB { get { return Vector3.zero; } }   // the transforms
         /// <summary>The Rigidbody on this object or its nearest ancestor.</summary>
@@ -57,7 +58,7 @@ namespace UnityEngine
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-        public override Bounds bounds { get { return Shape.WorldBox(transform, m_Center, m_Size); } }
+        internal override Bounds Box { get { return Shape.WorldBox(transform, m_Center, m_Size); } }
         internal override Vector3 ShapeA { get { return m_Center; } }
         internal override Vector3 ShapeB { get { return m_Size; } }
     }
@@ -68,7 +69,7 @@ namespace UnityEngine
         [SerializeField] float m_Radius = 0.5f;
 
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
-        public override Bounds bounds
+        internal override Bounds Box
         {
             get
             {

@@ -274,7 +274,7 @@ namespace UnityEngine
                     k.chain.Add(t); k.positions.Add(t.localPosition); k.rotations.Add(t.localRotation); k.scales.Add(t.localScale);
                 }
                 k.shapeA = c.ShapeA; k.shapeB = c.ShapeB;
-                k.box = c.bounds;
+                k.box = c.Box;
             }
             return k.box;
         }

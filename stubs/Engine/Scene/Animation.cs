@@ -75,6 +75,7 @@ namespace UnityEngine
         bool Begin(AnimationClip c)
         {
             if (!isActiveAndEnabled) return false;
+            if (playing == c) return true;   // a clip already playing is not rewound
             playing = c;
             time = 0f;
             Sample(c, 0f);
