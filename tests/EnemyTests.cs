@@ -37,10 +37,10 @@ public class EnemyTests
     public void StompSwordAndFireHitsContactAndDeathWithScoreAndCoins()
     {
         // a mushroom (stomp allowed) stomped: bounce, fade, score at the goal, a coin that lands and is picked up
-        var o = Play("S.i....G./#", "wait:1", "send:Player/Jump", "send:Player/OnMove/Right", "wait:0.63", "dump", "wait:0.27",
+        var o = Play("S.i....G./#", "wait:1", "send:Player/Jump", "send:Player/OnMove/Right", "wait:0.65", "dump", "wait:0.25",
             "send:Player/OffMove", "send:Player/OnMove/Left", "dump", "wait:0.6", "dump", "send:Player/OffMove", "send:Player/OnMove/Right", "wait:3.5");
         var d = Dumps(o);
-        Assert.Contains("[   1.63] sound: 敵ダメージ\n[   1.63] sound: コイン出現", o);
+        Assert.Contains("[   1.63] sound: 敵ダメージ\n[   1.65] sound: コイン出現", o);
         Assert.Contains("sprite Frame/Block59_182 = 黄キノコ移動 alpha 0.83", d[0]);
         Assert.Contains("position Player = (176, 518.1, 0)", d[1]);
         Assert.DoesNotContain("Block59", d[1]);
@@ -72,7 +72,7 @@ public class EnemyTests
             "send:Player/OffMove", "send:Player/OnMagic", "wait:1", "dump", "wait:6.5", "dump", "wait:1", "dump", "wait:0.02", "dump", "wait:2");
         d = Dumps(o);
         Assert.Contains("[   1.15] sound: 火球消滅\n[   1.40]", o);
-        Assert.Contains("[   1.75] sound: 敵ダメージ\n[   1.75] sound: コイン出現", o);
+        Assert.Contains("[   1.75] sound: 敵ダメージ\n[   1.77] sound: コイン出現", o);
         Assert.Contains("sprite Frame/Block68_186 = スパークボール移動", d[4]);
         Assert.DoesNotContain("Fire(Clone)", d[0]);
         Assert.Matches(@"sprite SmoleCoin\(Clone\) = コイン\nposition SmoleCoin\(Clone\) = \(\d+(\.\d)?, 396, 0\)", d[1]);
@@ -84,12 +84,12 @@ public class EnemyTests
         o = Play("SM...l......./#", "wait:1", "send:Player/OnMove/Right", "wait:3");
         Assert.DoesNotContain("sound: ダメージ", o);
         Assert.Contains("label HUD/HP = \"∞\"", o);
-        Assert.Contains("position Frame/Block62_185 = (361.4, 416.9, 0)", o);
+        Assert.Contains("position Frame/Block62_185 = (359.1, 414.7, 0)", o);
 
         // a zombie (HP 3) hit by the level sword (1), then by the transformed one (6), dies
         o = Play("M.S..d<......./#", "wait:4", "send:Player/OnAttack", "wait:0.5", "send:Player/OnMove/Left", "wait:1", "send:Player/OffMove",
             "wait:1.5", "send:Player/OnMove/Right", "wait:0.7", "send:Player/OffMove", "send:Player/OnAttack", "wait:0.1");
-        Assert.Contains("[   7.72] sound: 敵ダメージ\n[   7.72] sound: コイン出現", o);
+        Assert.Contains("[   7.72] sound: 敵ダメージ\n[   7.73] sound: コイン出現", o);
     }
 
     [Fact]
@@ -97,23 +97,23 @@ public class EnemyTests
     {
         // the second slime lies beyond the screen's width from the player and does not update
         var d = Dumps(Play("S...a..W...a./#", "wait:1", "dump", "wait:3", "dump", "wait:1"));
-        Assert.Contains("position Frame/Block51_184 = (307.3, 408, 0)", d[0]);
-        Assert.Contains("position Frame/Block51_184 = (421.3, 408, 0)", d[1]);
-        Assert.Contains("position Frame/Block51_184 = (381.3, 408, 0)", d[2]);
+        Assert.Contains("position Frame/Block51_184 = (306, 408, 0)", d[0]);
+        Assert.Contains("position Frame/Block51_184 = (422.7, 408, 0)", d[1]);
+        Assert.Contains("position Frame/Block51_184 = (382.7, 408, 0)", d[2]);
         Assert.Contains("position Frame/Block51_191 = (736, 408, 0)", d[2]);
 
         d = Dumps(Play("S...a<...../#.##########", "str:ゴールドタイム=オン", "wait:3", "dump", "wait:2"));
-        Assert.Contains("sprite Frame/Block51_184 = ゴールドスライム移動\nposition Frame/Block51_184 = (188.7, 408, 0)", d[0]);
-        Assert.Contains("position Frame/Block51_184 = (195.3, 408, 0)", d[1]);
+        Assert.Contains("sprite Frame/Block51_184 = ゴールドスライム移動\nposition Frame/Block51_184 = (190, 408, 0)", d[0]);
+        Assert.Contains("position Frame/Block51_184 = (194, 408, 0)", d[1]);
 
         // hit, it runs at 120 through the player (layer 21) half transparent, opaque again after 2 s
         var o = Play("S.b<......../#", "wait:1", "send:Player/OnAttack", "wait:0.4", "send:Player/OnMove/Right", "wait:0.5", "dump",
             "wait:0.5", "dump", "wait:0.7");
         d = Dumps(o);
         Assert.Contains("[   1.02] sound: 敵ダメージ", o);
-        Assert.Contains("sprite Frame/Block52_182 = ゴールドスライム移動 alpha 0.7\nposition Frame/Block52_182 = (144.4, 408, 0)", d[0]);
+        Assert.Contains("sprite Frame/Block52_182 = ゴールドスライム移動 alpha 0.7\nposition Frame/Block52_182 = (145.7, 408, 0)", d[0]);
         Assert.Contains("position Player = (112, 416, 0)", d[0]);
-        Assert.Contains("position Frame/Block52_182 = (84.4, 408, 0)", d[1]);
+        Assert.Contains("position Frame/Block52_182 = (85.7, 408, 0)", d[1]);
         Assert.Contains("sprite Frame/Block52_182 = ゴールドスライム移動\nposition Frame/Block52_182 = (46, 408, 0)", d[2]);
         Assert.DoesNotContain("sound: ダメージ", o);
     }
@@ -123,24 +123,24 @@ public class EnemyTests
     {
         // turns at the wall, then at the cliff, and stays at it while the player is below beyond it
         var d = Dumps(Play("W.c<....../####.....S./#", "wait:1.7", "dump", "wait:2.5", "dump", "wait:2"));
-        Assert.Contains("position Frame/Block53_152 = (89, 472, 0)", d[0]);
+        Assert.Contains("position Frame/Block53_152 = (91, 472, 0)", d[0]);
         Assert.Contains("position Frame/Block53_152 = (233, 471.9, 0)", d[1]);
         Assert.Contains("position Frame/Block53_152 = (232.3, 471.9, 0)", d[2]);
 
         // a bone every 5 s: one hits the player, the other flies 7 s
         var o = Play("S....e<e......../#", "wait:6", "dump", "wait:6.4", "dump", "wait:0.2");
         d = Dumps(o);
-        Assert.Contains("[   5.52] sound: 骨\n[   5.52] sound: 骨", o);
+        Assert.Contains("[   5.55] sound: 骨\n[   5.55] sound: 骨", o);
         Assert.Equal(2, Regex.Matches(d[0], "sprite Bone").Count);
-        Assert.Contains("[   6.43] sound: ダメージ", o);
+        Assert.Contains("[   6.47] sound: ダメージ", o);
         Assert.Single(Regex.Matches(d[1], "sprite Bone"));
         Assert.DoesNotContain("Bone", d[2]);
 
         // at 0 HP it lies as bones 6 s, without score or coins, then walks again
         d = Dumps(o = Play("S.e<......./#", "str:武器Lv2=解放", "wait:1", "send:Player/OnAttack", "wait:0.5", "dump", "wait:5.5", "dump", "wait:0.3"));
-        Assert.Contains("sprite Frame/Block55_182 = スカルソルジャー骨\nposition Frame/Block55_182 = (140.7, 408, 0)", d[0]);
-        Assert.Contains("sprite Frame/Block55_182 = スカルソルジャー骨\nposition Frame/Block55_182 = (140.7, 408, 0)", d[1]);
-        Assert.Contains("sprite Frame/Block55_182 = スカルソルジャー移動\nposition Frame/Block55_182 = (130, 408, 0)", d[2]);
+        Assert.Contains("sprite Frame/Block55_182 = スカルソルジャー骨\nposition Frame/Block55_182 = (142, 408, 0)", d[0]);
+        Assert.Contains("sprite Frame/Block55_182 = スカルソルジャー骨\nposition Frame/Block55_182 = (142, 408, 0)", d[1]);
+        Assert.Contains("sprite Frame/Block55_182 = スカルソルジャー移動\nposition Frame/Block55_182 = (131.3, 408, 0)", d[2]);
         Assert.DoesNotContain("コイン出現", o);
     }
 
@@ -166,7 +166,7 @@ public class EnemyTests
     {
         var o = Play("S.k<......./#", "wait:1", "dump", "send:Player/OnMove/Right", "wait:0.5", "dump", "wait:0.5", "dump", "wait:0.5");
         var d = Dumps(o);
-        Assert.Contains("sprite Frame/Block61_182 = ボム移動\nposition Frame/Block61_182 = (135.9, 408.1, 0)", d[0]);
+        Assert.Contains("sprite Frame/Block61_182 = ボム移動\nposition Frame/Block61_182 = (137.6, 408.1, 0)", d[0]);
         Assert.Contains("sprite Frame/Block61_182 = ボム点滅", d[1]);
         Assert.Contains("[   1.70] sound: 爆発\n[   1.72] sound: ダメージ", o);
         Assert.Single(Regex.Matches(o, "sound: (爆発|ダメージ)\n").Cast<Match>().Where(m => m.Value.Contains("ダメージ")));
@@ -180,7 +180,7 @@ public class EnemyTests
     {
         // the fire ball turned back kills the mushroom behind the player
         var o = Play("i.S...h...../#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMagic", "wait:2");
-        Assert.Contains("[   2.22] sound: 敵ダメージ\n[   2.22] sound: コイン出現", o);
+        Assert.Contains("[   2.22] sound: 敵ダメージ\n[   2.23] sound: コイン出現", o);
         Assert.DoesNotContain("Block59", Dumps(o)[0]);
         Assert.Contains("sprite Frame/Block58_186 = カーバンクル移動", o);
 
@@ -188,17 +188,17 @@ public class EnemyTests
         o = Play("S...n......../#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMagic", "wait:0.5", "dump", "wait:1", "dump",
             "wait:1", "send:Player/OnAttack", "wait:1.5");
         var d = Dumps(o);
-        Assert.Contains("[   1.22] sound: 火球消滅", o);
-        Assert.Contains("sprite Frame/Block64_184 = イビルアイ移動\nposition Frame/Block64_184 = (253, 416, 0)", d[0]);
-        Assert.Contains("position Frame/Block64_184 = (204, 416, 0)", d[1]);
-        Assert.Contains("[   3.10] sound: 剣\n[   3.12] sound: 無効", o);
+        Assert.Contains("[   1.23] sound: 火球消滅", o);
+        Assert.Contains("sprite Frame/Block64_184 = イビルアイ移動\nposition Frame/Block64_184 = (255, 416, 0)", d[0]);
+        Assert.Contains("position Frame/Block64_184 = (206, 416, 0)", d[1]);
+        Assert.Contains("[   3.10] sound: 剣\n[   3.15] sound: 無効", o);
         Assert.Contains("label HUD/HP = \"4\"", d[2]);
         Assert.DoesNotContain("敵ダメージ", o);
 
         // farther it stays still, and fire hurts it
         o = Play("S....n......./#", "str:クリアステージ=01-4", "wait:0.6", "dump", "send:Player/OnMagic", "wait:1.5");
         Assert.Contains("sprite Frame/Block64_185 = イビルアイ停止\nposition Frame/Block64_185 = (352, 416, 0)", Dumps(o)[0]);
-        Assert.Contains("[   1.55] sound: 敵ダメージ\n[   1.55] sound: コイン出現", o);
+        Assert.Contains("[   1.55] sound: 敵ダメージ\n[   1.57] sound: コイン出現", o);
     }
 
     [Fact]
@@ -211,8 +211,8 @@ public class EnemyTests
         Assert.Contains("[   0.72] sound: 無効", o);
         Assert.Contains("label HUD/HP = \"5\"", d[0]);
         Assert.Contains("position Player = (112, 416, 0)", d[0]);
-        Assert.Contains("[   2.98] sound: ダメージ", o);
-        Assert.Contains("position Player = (208.6, 421.3, 0)", d[1]);
+        Assert.Contains("[   3.02] sound: ダメージ", o);
+        Assert.Contains("position Player = (208.6, 421.8, 0)", d[1]);
         Assert.DoesNotContain("敵ダメージ", o);
         Assert.DoesNotContain("has no receiver", o); // the foot's contact hurts the player, not the foot
 
@@ -230,12 +230,12 @@ public class EnemyTests
     {
         var o = Play(".....S.q.q<......./#", "wait:3", "dump", "wait:1", "dump", "wait:0.2");
         var d = Dumps(o);
-        Assert.Contains("position Frame/Block67_187 = (678.7, 416, 0)", d[0]);
-        Assert.Contains("position Frame/Block67_189 = (409.3, 416, 0)", d[0]);
-        Assert.Contains("[   3.20] sound: ダメージ", o);
-        Assert.Contains("position Frame/Block67_187 = (758.7, 416, 0)", d[1]);
+        Assert.Contains("position Frame/Block67_187 = (676, 416, 0)", d[0]);
+        Assert.Contains("position Frame/Block67_189 = (412, 416, 0)", d[0]);
+        Assert.Contains("[   3.23] sound: ダメージ", o);
+        Assert.Contains("position Frame/Block67_187 = (756, 416, 0)", d[1]);
         Assert.DoesNotContain("Block67_187", d[2]);
-        Assert.Contains("position Frame/Block67_189 = (313.3, 416, 0)", d[2]);
+        Assert.Contains("position Frame/Block67_189 = (316, 416, 0)", d[2]);
 
         // to the ground (33 above it) or the stage floor, 3 s there, back up; the dead one's thread goes
         o = Play("...p..p./......./......./......./S......./######.#", "str:クリアステージ=01-4", "wait:3.2", "dump", "send:Player/OnMagic",
@@ -247,7 +247,7 @@ public class EnemyTests
         Assert.DoesNotContain("Block66_63", d[1]);
         Assert.Single(Regex.Matches(d[1], "sprite Frame/Yarn = 糸"));
         Assert.Contains("position Frame/Block66_66 = (416, 352, -0.1)", d[1]);
-        Assert.Contains("position Frame/Block66_66 = (416, 549.5, -0.1)", d[2]);
+        Assert.Contains("position Frame/Block66_66 = (416, 538.9, -0.1)", d[2]);
         Assert.Contains("position Frame/Block66_66 = (416, 672.1, -0.1)", d[3]);
     }
 }

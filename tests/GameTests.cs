@@ -81,9 +81,9 @@ public class GameTests
             Assert.Contains("position Player = (332.5, 416, 0)\n", floor[1]);
 
             var lift = Dumps(Play(run, "Stage01-4", "dump", "wait:4.5", "dump", "wait:1"));
-            Assert.Contains("position Player = (160, 503.3, 0)\n", lift[0]);
-            Assert.Contains("position Player = (160, 728.3, 0)\n", lift[1]);
-            Assert.Contains("position Player = (160, 696.1, 0)\n", lift[2]);
+            Assert.Contains("position Player = (160, 502.5, 0)\n", lift[0]);
+            Assert.Contains("position Player = (160, 727.5, 0)\n", lift[1]);
+            Assert.Contains("position Player = (160, 696.5, 0)\n", lift[2]);
         }
     }
 
@@ -132,9 +132,9 @@ public class GameTests
             Assert.Contains("label HUD/HP = \"5\"\nlabel HUD/MP = \"5\"\nlabel HUD/Coin = \"60\"", d[0]);
             Assert.Matches("sound: 変身\n.*music: 変身中", o);
             Assert.Contains("label HUD/HP = \"∞\"\nlabel HUD/MP = \"∞\"", d[1]);
-            Assert.Contains("sprite Player = 変身魔王歩き\nposition Player = (571.3, 416.8, 0)", d[1]);
-            Assert.Contains("position Player = (671.3, 416, 0)", d[2]);
-            Assert.Contains("sprite Player = 変身魔王ジャンプ\nposition Player = (671.3, 541.5, 0)", d[3]);
+            Assert.Contains("sprite Player = 変身魔王歩き\nposition Player = (568, 418.3, 0)", d[1]);
+            Assert.Contains("position Player = (668, 416, 0)", d[2]);
+            Assert.Contains("sprite Player = 変身魔王ジャンプ\nposition Player = (668, 541.5, 0)", d[3]);
             Assert.Matches("sound: 変身解除\n.*music: 平野", o);
             Assert.Contains("label HUD/HP = \"5\"\nlabel HUD/MP = \"5\"", d[4]);
             Assert.Equal(2, Regex.Matches(o, "sound: 変身解除").Count);

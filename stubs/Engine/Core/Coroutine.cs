@@ -1,5 +1,5 @@
 // Stand-in for the engine's coroutines: a routine runs at once up to its first yield, then resumes
-// after Update each frame; null or any plain value waits a frame, WaitForSeconds waits scaled time,
+// after Update, never in the frame it yielded; null or any plain value waits a frame, WaitForSeconds waits scaled time,
 // a Coroutine waits for it to end, WWW and AsyncOperation are already done when yielded.
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +24,7 @@ namespace UnityEngine
         internal bool done, stopped;
         internal object wait;
         internal float resumeAt;
+        internal int frame;
         internal Coroutine() { }
     }
 
@@ -54,11 +55,13 @@ namespace UnityEngine
             catch (System.Exception e) { Debug.LogException(e); more = false; }
             if (!more) { co.done = true; running.Remove(co); return; }
             co.wait = co.routine.Current;
+            co.frame = Time.frameCount;
             if (co.wait is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
         }
 
         static bool Ready(Coroutine co)
         {
+            if (co.frame == Time.frameCount && !(co.wait is Coroutine)) return false;
             switch (co.wait)
             {
                 case WaitForSeconds _: return Time.time >= co.resumeAt;
