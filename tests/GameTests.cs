@@ -15,7 +15,8 @@ public class GameTests
         Stage("Stage02-1", "..S...I.", "#"),
         Stage("Stage02-2", "..SThpoOM......M.", "#"),
         Stage("Stage03-1", "..S.oG.", "#.#"),
-        Stage("Stage03-4", "..S.oG.", "#.#"));
+        Stage("Stage03-4", "..S.oG.", "#.#"),
+        Stage("Stage04-1", "..Sh.", "#"));
 
     static string Stage(string name, params string[] rows)
     {
@@ -115,6 +116,9 @@ public class GameTests
             Assert.Contains("label HUD/MP = \"0\"", d[4]);
             Assert.Contains("uisprite HUD/Magic = 魔法枠0", d[4]);
             Assert.EndsWith("sound: キャンセル", o.Split("\n--- dump")[4].Trim());
+
+            // no ice on the cell an item still holds (its collider is off)
+            Assert.DoesNotContain("氷の魔法", Play(run, "Stage04-1 str:クリアステージ=01-4,03-4", "send:Player/RightMagickSelect", "send:Player/OnMagic", "wait:0.5"));
         }
     }
 
