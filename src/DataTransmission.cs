@@ -103,7 +103,7 @@ public class DataTransmission : Singleton<DataTransmission> {
         using (var www = new WWW(member_check_url, form)) {
             yield return www;
 
-            if (www.isDone) {
+            if (string.IsNullOrEmpty(www.error)) {
                 //正常ロード.
                 Debug.Log("成功 : " + www.text);
 

@@ -27,8 +27,8 @@ public class TitleTests
             Assert.Contains("scene loaded: StageSelect", again);
             Assert.Single(Regex.Matches(run.ServerLog.ToString(), "count type=日別ログインカウント"));
 
-            var gone = run.Host("--server", run.Server.Url + "/gone", "Title", "wait:2");
-            Assert.Contains("エラー : 404", gone);
+            var gone = run.Host("--server", run.Server.Url + "/gone", "str:ログイン日=2000-01-01", "Title", "wait:2");
+            Assert.Equal(2, Regex.Matches(gone, "エラー : 404").Count); // the stage download and the login count
             Assert.Contains("music: タイトル", gone);
             Assert.Equal(Stages, File.ReadAllText(Path.Combine(run.Data, "StageData.txt")));
         }
