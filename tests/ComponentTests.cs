@@ -63,24 +63,24 @@ public class ComponentTests
     {
         using (var run = new Run())
         {
-            var o = run.Host("--app", "editor", "MapEditor", "dump", "wait:0.05",
+            var o = run.Host("--app", "editor", "MapEditor", "wait:0.05",
                 "send:FadeManager/SetFadeTexture", "dump", "send:FadeManager/HalfLoadLevel/0.5", "send:FadeManager/get_isFading", "wait:0.25", "dump",
                 "wait:0.3", "send:FadeManager/get_isFading", "dump", "send:FadeManager/SetHalfTexture/true", "dump",
                 "send:FadeManager/GraduallyBrightly/0.5", "wait:0.25", "dump", "wait:0.3", "send:FadeManager/get_isFading", "dump",
                 "send:FadeManager/SetFadeTexture", "send:FadeManager/LoadLevel/Title/0.5/0.26/black", "send:FadeManager/get_isFading", "wait:0.5", "dump", "wait:0.3");
             var d = Dumps(o);
-            Assert.Contains("sprite Fade = 黒\n", d[2]);
-            Assert.Contains("returned: True", d[2]);
-            Assert.Contains("sprite Fade = 黒 alpha 0.5\n", d[3]);
-            Assert.Contains("returned: False", d[3]);
-            Assert.Contains("sprite Fade = 黒 alpha 0\n", d[4]);
+            Assert.Contains("sprite Fade = 黒\n", d[1]);
+            Assert.Contains("returned: True", d[1]);
+            Assert.Contains("sprite Fade = 黒 alpha 0.5\n", d[2]);
+            Assert.Contains("returned: False", d[2]);
+            Assert.Contains("sprite Fade = 黒 alpha 0\n", d[3]);
+            Assert.Contains("sprite Fade = 黒 alpha 0.5\n", d[4]);
             Assert.Contains("sprite Fade = 黒 alpha 0.5\n", d[5]);
-            Assert.Contains("sprite Fade = 黒 alpha 0.5\n", d[6]);
-            Assert.Contains("returned: False", d[6]);
-            Assert.DoesNotContain("sprite Fade", d[7]);
-            Assert.Contains("returned: True", d[7]);
-            Assert.Contains("sprite Fade = 黒 alpha 0.47\n", d[8]);
-            Assert.Contains("[   1.92] callback: black\n[   1.92] scene loaded: Title", d[8]);
+            Assert.Contains("returned: False", d[5]);
+            Assert.DoesNotContain("sprite Fade", d[6]);
+            Assert.Contains("returned: True", d[6]);
+            Assert.Contains("sprite Fade = 黒 alpha 0.47\n", d[7]);
+            Assert.Contains("[   1.92] callback: black\n[   1.92] scene loaded: Title", d[7]);
 
             Assert.Contains("[   0.02] scene loaded: Result", run.Host("MapEditor", "send:FadeManager/LoadLevel/Result", "wait:0.05"));
         }
