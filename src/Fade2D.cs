@@ -52,7 +52,7 @@ public class Fade2D : Singleton<Fade2D>
     }
 
     /// <summary>
-    /// The alpha goes from 0 to 1 over interval seconds, the sprite is hidden, and the callback
+    /// The alpha goes from 0 to 1 over interval seconds, the sprite stays shown, and the callback
     /// runs one frame later.
     /// </summary>
     public IEnumerator FadeIn(System.Action action = null)
@@ -69,7 +69,6 @@ public class Fade2D : Singleton<Fade2D>
             yield return null;
         }
         MyException.SetColor(fade, 1f);
-        MyException.SetActive(fade, false);
 
         yield return null;
 

@@ -56,7 +56,7 @@ public class NGUIManager : Singleton<NGUIManager>
         set
         {
             mp = value;
-            if (hp < 100000)
+            if (mp < 100000)
             {
                 UILabelException.SetText(Instance.game_ui.mp, mp, string.Empty);
             }

@@ -35,7 +35,7 @@ public class ComponentTests
             Assert.Contains("[   1.52] callback: in", o);
             Assert.Contains("sprite Fade = 黒 alpha 0.47", d[2]);
             Assert.Contains("[   2.07] callback: out", o);
-            Assert.DoesNotContain("sprite Fade", d[3]);
+            Assert.Contains("sprite Fade = 黒\n", d[3]); // the screen stays covered until the callback
             Assert.Contains("[   2.67] callback: io", o);
             Assert.Contains("sprite Fade = 黒 alpha 0.87", d[4]);
             Assert.DoesNotContain("sprite Fade", d[5]);

@@ -16,7 +16,8 @@ public class GameTests
         Stage("Stage02-2", "..SThpoOM......M.", "#"),
         Stage("Stage03-1", "..S.oG.", "#.#"),
         Stage("Stage03-4", "..S.oG.", "#.#"),
-        Stage("Stage04-1", "..Sh.", "#"));
+        Stage("Stage04-1", "..Sh.", "#"),
+        Stage("Stage04-2", "..SM.p.", "#"));
 
     static string Stage(string name, params string[] rows)
     {
@@ -142,6 +143,9 @@ public class GameTests
             Assert.Matches("sound: 変身解除\n.*music: 平野", o);
             Assert.Contains("label HUD/HP = \"5\"\nlabel HUD/MP = \"5\"", d[4]);
             Assert.Equal(2, Regex.Matches(o, "sound: 変身解除").Count);
+
+            // an MP orb taken while transformed shows the MP it gives, the HP stays ∞
+            Assert.Contains("label HUD/HP = \"∞\"\nlabel HUD/MP = \"5\"", Dumps(Play(run, "Stage04-2", "send:Player/OnMove/Right", "wait:3", "dump"))[0]);
         }
     }
 
