@@ -1,6 +1,7 @@
 // Stand-in for the engine's coroutines: a routine runs at once up to its first yield, then resumes
-// after Update, never in the frame it yielded; null or any plain value waits a frame, WaitForSeconds waits scaled time,
-// a Coroutine waits for it to end, WWW and AsyncOperation are already done when yielded.
+// after Update, never in the frame it yielded; null or any plain value waits a frame, WaitForSeconds
+// waits scaled time, a Coroutine waits for it to end, WWW and AsyncOperation are already done when
+// yielded.
 using System.Collections;
 using System.Collections.Generic;
 
