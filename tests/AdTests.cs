@@ -15,6 +15,8 @@ public class AdTests
             var off = run.Host("--actad", "str:WallMode=imobile", "Title", "wait:1", "touch:576,896,Ended", "send:ActAd/Close");
             Assert.Equal("ad shown: ActAd|send: ActAd/Close|ad hidden: ActAd", Ads(off));
             Assert.DoesNotContain("MoreApp", off);
+            // the icons come back when a panel of the map closes
+            Assert.Contains("ad shown: AdNendIcon2", run.Host("str:adEnable=adon", "str:IconadMode=nend", "StageSelect", "send:StageSelect/OnShop", "send:StageSelect/OnShop"));
             Assert.DoesNotContain("Error", off);
 
             string Play(string mode, string wall, string interstitial)
@@ -81,6 +83,8 @@ public class AdTests
             Assert.DoesNotContain("getMetrics", again);
             Assert.DoesNotContain("GUI:", again);
 
+            Assert.Contains("prefs Device = Mobile\nprefs Dpi = 240\nprefs DpiRatio = 0.666\nprefs WebDpiRatio = 1.5\n",
+                run.Host("--data", Path.Combine(run.Data, "hdpi"), "--dpi", "240", "--screen", "720x1280", "Title", "wait:0.1"));
             var tablet = run.Host("--data", Path.Combine(run.Data, "tablet"), "--screen", "1536x2048", "Title", "wait:0.1");
             Assert.Contains("prefs Device = Tablet\nprefs Dpi = 320\nprefs DpiRatio = 0.5\nprefs WebDpiRatio = 2\n", tablet);
         }
@@ -93,8 +97,9 @@ public class AdTests
         using (var run = new Run(stage))
         {
             // footer, ratio 0.5 (banner 100), 960 high: Layout at 100+120+20, Buttons at 100 under the UI camera (-480)
-            var d = run.Host("int:Dpi=1", "float:WebDpiRatio=0.5", "Title", "wait:1", "dump", "send:Title/OnStart/StartButton", "wait:1").Split("--- dump");
+            var d = run.Host("int:Dpi=1", "float:WebDpiRatio=0.5", "str:adEnable=adon", "str:BannerMode=nend", "Title", "wait:1", "dump", "send:Title/OnStart/StartButton", "wait:1").Split("--- dump");
             Assert.Contains("web view: WebDownLoader margins 0,88,0,100\n", d[0]);
+            Assert.Contains("[   0.52] ad shown: NendAdBanner", d[0]);
             Assert.Contains("session BannerYPos = 240\n", d[1]);
             Assert.Contains("position Buttons = (0, -380, 0)\n", d[1]);
             Assert.DoesNotContain("Deco", d[1]);

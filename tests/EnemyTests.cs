@@ -47,7 +47,13 @@ public class EnemyTests
         Assert.Matches(@"position SmoleCoin\(Clone\) = \(\d+(\.\d)?, 396, 0\)", d[2]);
         Assert.Single(Regex.Matches(o, "コイン取得"));
         Assert.Contains("session クリアタイム = 4\nsession スコア = 2060\n", o);
+        Assert.Contains("session ランク = S\n", o);
         Assert.Contains("session 取得コイン = 10\n", o);
+
+        // walking into a mushroom costs its contact damage; a stomp takes one HP (a fire mage with 2 survives it)
+        Assert.Contains("label HUD/HP = \"4\"", Play("S..i......./#", "wait:1", "send:Player/OnMove/Right", "wait:1", "dump"));
+        Assert.Contains("sprite Frame/Block56_182 = 火の魔導士移動", Play("S.f......./#", "wait:1", "send:Player/Jump", "send:Player/OnMove/Right",
+            "wait:0.65", "send:Player/OffMove", "wait:1.5", "dump"));
 
         // a coin back in the pool falls free again: the next death throws it sideways too
         o = Play(".i.S.....i/#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMove/Left", "send:Player/OffMove", "send:Player/OnMagic",

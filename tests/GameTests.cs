@@ -6,7 +6,7 @@ using Xunit;
 public class GameTests
 {
     // Stages of 8 rows by 30 columns (rows given from the bottom, each padded with its last cell).
-    const string Ids = ".0 #1 S80 G19 h15 p16 M18 O21 o22 T23 I20 F25 >29";
+    const string Ids = ".0 #1 S80 G19 h15 p16 M18 O21 o22 T23 I20 F25 H26 >29";
     static readonly string Stages = string.Join("&",
         Stage("Stage01-1", "..S..hpoO.", "#"),
         Stage("Stage01-2", "........S.", "#"),
@@ -17,7 +17,8 @@ public class GameTests
         Stage("Stage03-1", "..S.oG.", "#.#"),
         Stage("Stage03-4", "..S.oG.", "#.#"),
         Stage("Stage04-1", "..Sh.", "#"),
-        Stage("Stage04-2", "..SM.p.", "#"));
+        Stage("Stage04-2", "..SM.p.", "#"),
+        Stage("Stage04-3", ".......S.", ".......#", "..H.....", "#"));
 
     static string Stage(string name, params string[] rows)
     {
@@ -59,6 +60,7 @@ public class GameTests
             Assert.Contains("uisprite HUD/Magic =  (hidden)", d);
             Assert.Contains("button Anchor/Controller/Magic off", d);
             Assert.Contains("button Anchor/Controller/Jump on", d);
+            Assert.Contains("music: 谷", Play(run, "Stage01-2 session:ステージLv=2"));
         }
     }
 
@@ -81,6 +83,11 @@ public class GameTests
             var floor = Dumps(Play(run, "Stage01-3", "dump", "wait:3"));
             Assert.Contains("position Player = (220, 416, 0)\n", floor[0]);
             Assert.Contains("position Player = (332.5, 416, 0)\n", floor[1]);
+            // after a spell the foot is tagged again, so the floor still carries the player
+            Assert.Contains("position Player = (286.7, 416, 0)\n", Dumps(Play(run, "Stage01-3 str:クリアステージ=01-4", "send:Player/OnMagic", "wait:1.5", "dump"))[0]);
+            // the floor that moves sideways turns back after four cells
+            Assert.Contains("position Player = (432, 480, 0)\n", Dumps(Play(run, "Stage04-3", "wait:3.5", "send:Player/OnMove/Left", "wait:0.3",
+                "send:Player/OffMove", "wait:1", "dump"))[0]);
 
             var lift = Dumps(Play(run, "Stage01-4", "dump", "wait:4.5", "dump", "wait:1"));
             Assert.Contains("position Player = (160, 502.5, 0)\n", lift[0]);
@@ -118,6 +125,9 @@ public class GameTests
             Assert.Contains("uisprite HUD/Magic = 魔法枠0", d[4]);
             Assert.EndsWith("sound: キャンセル", o.Split("\n--- dump")[4].Trim());
 
+            Assert.Contains("sprite Player/Front/Attack/Sword4 = ", Play(run, "Stage02-1 str:武器Lv5=解放", "send:Player/OnAttack", "wait:0.1", "dump"));
+            Assert.Contains("uisprite HUD/Magic = 魔法枠1", Play(run, "Stage04-1 str:クリアステージ=01-4,03-4", "send:Player/LeftMagickSelect"));
+
             // no ice on the cell an item still holds (its collider is off)
             Assert.DoesNotContain("氷の魔法", Play(run, "Stage04-1 str:クリアステージ=01-4,03-4", "send:Player/RightMagickSelect", "send:Player/OnMagic", "wait:0.5"));
         }
@@ -144,6 +154,11 @@ public class GameTests
             Assert.Contains("label HUD/HP = \"5\"\nlabel HUD/MP = \"5\"", d[4]);
             Assert.Equal(2, Regex.Matches(o, "sound: 変身解除").Count);
 
+            Assert.Contains("label HUD/MP = \"5\"", Dumps(Play(run, "Stage01-1 str:クリアステージ=01-4", "send:Player/OnMagic", "wait:0.6",
+                "send:Player/OnMagic", "wait:0.6", "send:Player/OnMove/Right", "wait:2", "dump"))[0]);
+            // the item jumps out of the opened chest before it is taken
+            Assert.Contains("[   1.87] sound: 回復\n[   1.90] sound: 回復", Play(run, "Stage02-2", "send:Player/OnAttack", "wait:0.35", "send:Player/OnMove/Right", "wait:0.6"));
+
             // an MP orb taken while transformed shows the MP it gives, the HP stays ∞
             Assert.Contains("label HUD/HP = \"∞\"\nlabel HUD/MP = \"5\"", Dumps(Play(run, "Stage04-2", "send:Player/OnMove/Right", "wait:3", "dump"))[0]);
         }
@@ -164,6 +179,7 @@ public class GameTests
             Assert.Contains("position Player = (464, 416, 0)", d[0]);
             Assert.Contains("button PausePanel/Resume on", d[0]);
             Assert.Contains("button Anchor/Controller/Left off", d[0]);
+            Assert.Contains("button Anchor/Controller/Pause off", d[0]);
             Assert.Equal(d[0], d[1]);
             Assert.Contains("position Player = (384, 416, 0)", d[2]);
             Assert.Contains("button Anchor/Controller/Left on", d[2]);
@@ -176,6 +192,9 @@ public class GameTests
             Assert.Equal(2, Regex.Matches(o, "sound: ポーズ\n.*\n.*ad shown: ImobileInterstitial").Count);
             Assert.Single(Regex.Matches(o, "sound: 決定"));
             Assert.Contains("scene loaded: StageSelect", o);
+            Assert.Contains("audio pause all", o);
+            Assert.Contains("audio unpause all", o);
+            Assert.Contains("ad hidden: AdNendIcon", Play(run, "Stage01-2 str:adEnable=adon str:IconadMode=nend", "send:GameManager/Pause", "send:GameManager/Pause"));
         }
     }
 
@@ -190,9 +209,11 @@ public class GameTests
             Assert.Contains("session ステージクリア = True\nsession ダメージカウント = 1\n", clear);
             Assert.Contains("session ランク = A\n", clear);
             Assert.Contains("session 取得コイン = 10\n", clear);
+            Assert.Contains("session ランク = B\n", Play(run, "Stage03-1", "wait:84", "send:Player/OnMove/Right", "wait:3")); // score 1140
 
             var fall = Play(run, "Stage03-1 session:ダメージカウント=3", "send:Player/OnMove/Left", "wait:3");
             Assert.Matches("sound: ゲームオーバー(.|\n)*scene loaded: Result", fall);
+            Assert.Contains("[   1.87] sound: ゲームオーバー", fall);
             Assert.Contains("session ステージクリア = False\nsession ダメージカウント = 0\n", fall);
 
             var hp = Play(run, "Stage03-1", "send:Player/EnemyDamage/5", "wait:0.1", "dump", "wait:2");

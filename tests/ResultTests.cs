@@ -61,6 +61,8 @@ public class ResultTests
             Assert.Contains("label Clear/Rank = \"A\"", dumps[2]);
             Assert.Contains("stage=Stage01_4 rank=4 cleartime=75", run.ServerLog.ToString());
 
+            Assert.Contains("sprite Orb = オーブ(氷)", run.Host("session:プレイステージ=Stage03-4", "MagicOrb", "wait:4"));
+
             var coins = run.Host("session:取得コイン=20", "session:プレイステージ=Stage02-4", "MagicOrb", "wait:4");
             Assert.Contains("sprite Orb = 500G", coins);
             Assert.Contains("label TextWindow/Text = \"5000Gを手に入れた\"", coins);

@@ -14,6 +14,7 @@ public class StageSelectTests
             // the sea stops while the map moves and scrolls on after it
             Assert.Equal(2, Regex.Matches(first, "offset Sea1 = 0.05\n").Count);
             Assert.Contains("offset Sea1 = 0.094\n", first);
+            Assert.Contains("music: マップ", first);
             Assert.Contains("button TutorialPanel/TutorialClose on", first);
             Assert.Contains("button HintPanel/Tutorial2Button off", first);
 
@@ -28,6 +29,7 @@ public class StageSelectTests
             Assert.Contains("ui: centre on Page2", map);
             Assert.Contains("prefs クリアマップ番号_01 = 1\n", dumps[1]);
             Assert.DoesNotContain("Review/", dumps[1]);
+            Assert.DoesNotContain("TutorialPanel", dumps[1]);
             Assert.Contains("button MapView/MapContents/Page1/Stage02 on", dumps[1]);
             Assert.DoesNotContain("Stage03", dumps[1]);
             Assert.Contains("sprite MapView/MapContents/Page1/Disable03 = ステージ", dumps[1]);
@@ -55,6 +57,9 @@ public class StageSelectTests
             Assert.Contains("uisprite UpdateText/UpdateWindow = \n", dumps[2]);
             Assert.Contains("session ヒントボタン = 1\n", dumps[3]);
             Assert.Contains("scene loaded: Prologue", again);
+            // back from the store the prompt is marked as done
+            Assert.Contains("prefs レビュー表示 = 1\n", run.Host("int:レビュー表示=0", "session:ステージセレクト表示=9", "StageSelect", "wait:1",
+                "send:StageSelect/OnReview", "app:pause", "app:resume"));
             foreach (var scene in new[] { "Tutorial1", "Tutorial2" })
                 Assert.Contains("scene loaded: " + scene, run.Host("StageSelect", "send:StageSelect/On" + scene, "wait:0.6"));
         }
@@ -94,6 +99,8 @@ public class StageSelectTests
         {
             run.Host("str:hash=1111222233334444", "str:username=勇者", "session:ステージクリア=true", "session:クリアタイム=125",
                 "session:ランク=S", "session:プレイステージ=Stage02-1", "Result", "wait:1");
+            run.Host("str:hash=5555666677778888", "session:ステージクリア=true", "session:クリアタイム=90", "session:ランク=B",
+                "session:プレイステージ=Stage02-1", "Result", "wait:1");
             var ranking = run.Host("str:username=名もなき魔王", "StageSelect", "send:StageSelect/OnStage/Stage02", "send:StageSelect/OnRanking/1", "dump",
                 "send:NameInput/set_value/Gamma", "send:StageSelect/OnEntry/NameInput", "send:StageSelect/OnEntry/NameInput", "wait:0.1");
             var dumps = ranking.Split("--- dump");
@@ -104,6 +111,7 @@ public class StageSelectTests
             Assert.Contains("label RankingPanel/Rows/Rank01/Name = \"勇者\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank01/Time = \"02:05\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank01/Rank = \"S\"", dumps[2]);
+            Assert.Contains("label RankingPanel/Rows/Rank02/Rank = \"B\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank05/Name = \"-\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank05/Time = \"--:--\"", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank05/Rank = \"-\"", dumps[2]);
@@ -119,6 +127,13 @@ public class StageSelectTests
             Assert.Contains("button StagePanel/Level2 on\n", dumps[2]);
             Assert.Contains("button StagePanel/Level3 off\n", dumps[2]);
             Assert.Contains("label RankingPanel/Rows/Rank01/Name = \"Gamma\"", dumps[2]);
+
+            // cancel closes the entry; an empty name is saved as the default
+            var cancel = run.Host("str:username=名もなき魔王", "StageSelect", "send:StageSelect/OnStage/Stage02", "send:StageSelect/OnRanking/1",
+                "send:StageSelect/OnEntryCancel/NameInput", "dump", "send:StageSelect/OnRanking/1", "send:StageSelect/OnEntry/NameInput",
+                "send:StageSelect/OnEntry/NameInput").Split("--- dump");
+            Assert.DoesNotContain("NameEntry", cancel[1]);
+            Assert.Contains("prefs username = 名もなき魔王\n", cancel[2]);
 
             run.Server.Stop();
             var offline = run.Host("str:username=勇者", "StageSelect", "send:StageSelect/OnStage/Stage02", "send:StageSelect/OnRanking/1", "wait:0.1");

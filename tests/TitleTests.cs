@@ -9,7 +9,7 @@ public class TitleTests
     [Fact]
     public void FirstLaunchCountsLoginDownloadsStagesAndStartGoesToPrologueOnce()
     {
-        using (var run = new Run(Stages))
+        using (var run = new Run(Stages + "&"))
         {
             var first = run.Host("Title", "wait:3");
             var hash = Regex.Match(first, @"prefs hash = (\d{16})\n").Groups[1].Value;
