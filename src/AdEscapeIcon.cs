@@ -35,10 +35,8 @@ public class AdEscapeIcon : MonoBehaviour
 		if (GameObject.Find ("EscapeIconwebviewobject") == null) {
 			Debug.Log ("EscapeIcon==DispStart");
 			
-			// The query is appended to the public URL field, so each call that builds a view
-			// extends it further.
-			UrlEscapeIcon = UrlEscapeIcon + "?aid=" + AID + "&iconsize=" + width;
-			Debug.Log ("UrlEscapeIcon==" + UrlEscapeIcon);
+			string url = UrlEscapeIcon + "?aid=" + AID + "&iconsize=" + width;
+			Debug.Log ("UrlEscapeIcon==" + url);
 
 			
 			EscapeIcon = (new GameObject ("EscapeIconwebviewobject")).AddComponent<WebViewObject> ();
@@ -47,7 +45,7 @@ public class AdEscapeIcon : MonoBehaviour
 				Debug.Log (string.Format ("CallFromJS[{0}]", msg));
 			});
 			
-			EscapeIcon.LoadURL (UrlEscapeIcon);
+			EscapeIcon.LoadURL (url);
 			
 			// Margins are the distances from each screen edge to the sprite's bounds; the top uses
 			// Screen.height because screen y counts up from the bottom.
@@ -78,6 +76,6 @@ public class AdEscapeIcon : MonoBehaviour
 	
 	public void iconDestory ()
 	{
-		Destroy (GameObject.Find ("webViewObjectIcon"));
+		Destroy (GameObject.Find ("EscapeIconwebviewobject"));
 	}
 }

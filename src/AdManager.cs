@@ -504,8 +504,8 @@ public class AdManager : Singleton<AdManager>
 	//***************//
 	public void AdHideBanner ()
 	{
-		// Hiding uses BannerMode; TitleAdHideBanner and ResultAdHideBanner use the per-screen
-		// modes, which can name a network whose reference was never set.
+		// Hiding uses BannerMode, the network whose banner BannerController set up; so do
+		// TitleAdHideBanner and ResultAdHideBanner, which log their per-screen modes.
 		if (AdFlg && BannerControll) {
 		Debug.Log("BannerMode == "+BannerMode);
 
@@ -533,7 +533,7 @@ public class AdManager : Singleton<AdManager>
 	{
 		if (AdFlg && BannerControll) {
 			Debug.Log("TitleBannerMode == "+TitleBannerMode);
-			switch (TitleBannerMode) {
+			switch (BannerMode) {
 					
 			case "nend":
 				nendadbanner.Hide ();
@@ -557,7 +557,7 @@ public class AdManager : Singleton<AdManager>
 	{
 		if (AdFlg && BannerControll) {
 			Debug.Log("ResultBannerMode == "+ResultBannerMode);
-			switch (ResultBannerMode) {
+			switch (BannerMode) {
 					
 			case "nend":
 				nendadbanner.Hide ();
@@ -661,7 +661,7 @@ public class AdManager : Singleton<AdManager>
 			}
 			
 			// Only on the Result screen is the i-mobile banner also torn down after being hidden.
-			if (Application.loadedLevelName == "Result" && ResultBannerMode == "imobile" && BannerControll) {
+			if (Application.loadedLevelName == "Result" && BannerMode == "imobile" && BannerControll) {
 					
 				Debug.Log("AdManager__FEVER_imobile_Banner_Hide&Destroy");
 				imobileadbanner.SetVisibility(false);

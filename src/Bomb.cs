@@ -132,7 +132,7 @@ public class Bomb : EnemyBase {
 					damage = true;//ダメージを与えた状態にする
 
 					//プレイヤーにダメージ
-					other.gameObject.SendMessage("EnemyDamage",Params.contact,SendMessageOptions.RequireReceiver);
+					other.gameObject.SendMessage("EnemyDamage",Params.attack,SendMessageOptions.RequireReceiver);
 
 					//プレイヤーを吹き飛ばす
 					MyException.ZRoteBlowOff(other.gameObject,dir + Vector3.up,200f);

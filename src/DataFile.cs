@@ -98,8 +98,10 @@ public class DataFile : MonoBehaviour {
 						string[] strSplit1 = str1.Split( '&' ) ;
 						
 						// Each '&'-separated item is split on '='. The key is the text before the
-						// first '=', and the value is the text up to the next '='.
+						// first '=', and the value is the text up to the next '='. An item without
+						// '=' (such as the empty one after a trailing '&') is skipped.
 						for( int l = 0; l < strSplit1.Length; l++ ) {
+								if( strSplit1[l].IndexOf( '=' ) < 0 ) continue;
 							
 								//分割
 								string strSplit2 = strSplit1[l].Split( '=' )[0] ;

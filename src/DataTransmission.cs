@@ -60,7 +60,7 @@ public class DataTransmission : Singleton<DataTransmission> {
         data.Append("&version=");
         data.Append("104"); //アプリのバージョンコート
         data.Append("&username=");
-        data.Append(PlayerPrefs.GetString("username", "名もなき魔王")); // #noloc
+        data.Append(WWW.EscapeURL(PlayerPrefs.GetString("username", "名もなき魔王"))); // #noloc
         data.Append("&stage=");
         // Hyphens in the stage name become underscores, so "1-2" is sent as "1_2".
         data.Append(Session.GetString("プレイステージ").Replace("-", "_"));     // #noloc

@@ -62,7 +62,7 @@ public class EnemyAttack : BaseObject {
 		if (!destroy)
 		{
 			//移動
-			Position += Dir * Time.deltaTime * 100;
+			Position += Dir * Time.deltaTime * speed;
 
 			addtime += Time.deltaTime;
 
@@ -77,6 +77,7 @@ public class EnemyAttack : BaseObject {
 
 		else
 		{
+			destroy = false;
 			ObjectPool.ReleaseGameObject(CacheGameObject);
 		}
 	}

@@ -288,11 +288,8 @@ public class EventPlayer : BaseObject {
         //タップしたオブジェクトの名前が"Left"なら
         if (tapobj.name == "Left")
         {
-            if (!tap)
-            {
-                //向きを変える
-                rotation.Set(0, 180, 0, 0);
-            }
+            //向きを変える
+            rotation.Set(0, 180, 0, 0);
             tap = true;
         }
         else if (tapobj.name == "Right")
@@ -382,6 +379,10 @@ public class EventPlayer : BaseObject {
 
         //攻撃フラッグを下げる
         flags &= (~Flag.Attack);
+
+        MyException.SetGravity(rigidbody, true, RigidbodyConstraints.FreezePositionX);
+
+        Controller.ButtonActive = ButtonType.AllButton;
     }
 
     public void LeftMagickSelect()
@@ -610,7 +611,7 @@ public class EventPlayer : BaseObject {
     {
         if (other.tag == "Goal")
         {
-            StageEnd();
+            StageClear();
         }
     }
 

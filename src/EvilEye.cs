@@ -127,10 +127,7 @@ public class EvilEye : EnemyBase {
 		if (other.tag == "火" && MyException.HasFlag(Params.倒し方 , EnemyParameters.AttackFlag.火) ||
 		    other.tag == "土" && MyException.HasFlag(Params.倒し方 , EnemyParameters.AttackFlag.土))
 		{
-			if (magic == null)
-			{
-				magic = other.GetComponent<MagicBase>();
-			}
+			magic = other.GetComponent<MagicBase>();
 
 			if (magic != null)
 			{

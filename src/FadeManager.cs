@@ -113,6 +113,8 @@ public class FadeManager : Singleton<FadeManager> {
     /// <returns></returns>
     IEnumerator TransScene(string scene, float interval, float arg_start_time, Action arg_action) {
 
+        MyException.SetActive(blackTexture, true);
+
         isFading = true;
 
         yield return new WaitForSeconds(arg_start_time);
@@ -226,7 +228,7 @@ public class FadeManager : Singleton<FadeManager> {
         isFading = false;
 
         // The sprite is deactivated once clear, so it must be reactivated before the next fade.
-        // Darkly and _SetFadeTexture do this.
+        // Darkly, TransScene, TransHalfScene and _SetFadeTexture do this.
         blackTexture.gameObject.SetActive(false);
 
         yield return null;
@@ -254,6 +256,8 @@ public class FadeManager : Singleton<FadeManager> {
     /// Fades from opaque to clear over interval without loading a scene.
     /// </summary>
     IEnumerator TransHalfScene(float interval) {
+
+        MyException.SetActive(blackTexture, true);
 
         isFading = true;
 

@@ -28,6 +28,7 @@ public class MagicFire : MagicBase
         //壁にあたったら消滅
         if(Physics.Linecast(Position,Position + CacheTransform.right * 24,1 << 10))
         {
+            IsEnable = false;
             AudioController.Play("火球消滅");
             ObjectPool.ReleaseGameObject(CacheGameObject);
             return;

@@ -306,11 +306,11 @@ public class MapEditor : MonoBehaviour
         {
             joindata.Append(celllist[i].BlockID);
             joindata.Append("-");
-            joindata.Append(Mathf.FloorToInt( celllist[i].Rotation.eulerAngles.x));
+            joindata.Append(Mathf.RoundToInt( celllist[i].Rotation.eulerAngles.x));
             joindata.Append(",");
-            joindata.Append(Mathf.FloorToInt(celllist[i].Rotation.eulerAngles.y));
+            joindata.Append(Mathf.RoundToInt(celllist[i].Rotation.eulerAngles.y));
             joindata.Append(",");
-            joindata.Append(Mathf.FloorToInt(celllist[i].Rotation.eulerAngles.z));
+            joindata.Append(Mathf.RoundToInt(celllist[i].Rotation.eulerAngles.z));
             joindata.Append("$");
         }
 

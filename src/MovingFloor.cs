@@ -136,12 +136,13 @@ public class MovingFloor : BaseCell
         }
     }
 
-    private void OnCollisionStay(Collision collision)
+    private void OnCollisionEnter(Collision collision)
     {
 		// The match is against the text of the mask, so the collider's tag only has to appear
-		// within it.
+		// within it. Turning back also switches Moved, so the next turn comes at the other end.
 		if(tag_mask.ToString().Contains(collision.collider.tag))
 		{
+			flags ^= Flags.Moved;
 			dir *= -1f;
 		}
     }

@@ -117,11 +117,12 @@ public class NGUIManager : Singleton<NGUIManager>
         {
             magic_ui = value;
 
-            // A negative value hides the spell frame. Zero or more picks the sprite by name, so 2
-            // selects "魔法枠2".
+            // A negative value hides the spell frame. Zero or more shows it and picks the sprite by
+            // name, so 2 selects "魔法枠2".
             if(magic_ui >= 0)
             {
                 Instance.game_ui.magick.spriteName = "魔法枠" + magic_ui;
+                Instance.game_ui.magick.enabled = true;
             }
             else
             {

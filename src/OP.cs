@@ -267,8 +267,9 @@ public class OP : MonoBehaviour
 		AudioController.Play("決定");
 		skip.isEnabled = false;
 		text_window.SetActive(false);
-		// All coroutines stop, including typing and reflect ones, so no callback chain can fire
-		// after the skip starts the fade.
+		// All coroutines and the pending attention call stop, including typing and reflect ones, so
+		// no callback chain can fire after the skip starts the fade.
+		CancelInvoke("OnAttention");
 		StopAllCoroutines();
 		StartCoroutine("OP2FadeIn");
 	}

@@ -53,9 +53,9 @@ public class ObjectPool : Singleton<ObjectPool> {
         GameObject go = null;
         for (int i = 0; i < list.Count; i++) {
             go = list[i];
-            // The first inactive instance is reused. One whose parent is inactive also counts as
-            // free.
-            if (!go.activeInHierarchy) {
+            // The first instance that was itself released is reused; one that is only under an
+            // inactive parent is still in use.
+            if (!go.activeSelf) {
                 go.transform.position = position;
                 go.transform.rotation = rotation;
                 // Position and rotation are set before activation, so OnEnable sees the new

@@ -302,24 +302,18 @@ public class Player : BaseObject
 		Quaternion q = Quaternion.identity;
 		if(tapobj.name == "Left")
 		{
-			if(!this.tap)
-			{
-				//左に向いているときは左にダメージ判定を表示する
-                this.damage_effect.transform.localPosition = Vector3.forward;
-				// Quaternion.Set writes raw x, y, z, w components, so (0, 180, 0, 0) is not a
-				// Euler angle; it still yields a half-turn about Y after normalization.
-				q.Set(0, 180, 0, 0);
-			}
+			//左に向いているときは左にダメージ判定を表示する
+            this.damage_effect.transform.localPosition = Vector3.forward;
+			// Quaternion.Set writes raw x, y, z, w components, so (0, 180, 0, 0) is not a
+			// Euler angle; it still yields a half-turn about Y after normalization.
+			q.Set(0, 180, 0, 0);
 			this.tap = true;
 
 		}
 		else if(tapobj.name == "Right")
 		{
-			if(!this.tap)
-			{
-				//右に向いているときは右にダメージ判定を表示する
-                this.damage_effect.transform.localPosition = Vector3.back;
-			}
+			//右に向いているときは右にダメージ判定を表示する
+            this.damage_effect.transform.localPosition = Vector3.back;
 			this.tap = true;
 		}
         // Any tap that is neither Left nor Right resets rotation to identity, which faces the
@@ -601,8 +595,9 @@ public class Player : BaseObject
                 PauseManager.Pause = true;
                 MyException.SetGravity(this.rigidbody, false, RigidbodyConstraints.FreezePositionY);
                 // Cuts off any damage flash so the sprite is fully opaque during the
-                // transformation.
+                // transformation, and allows damage again once it wears off.
                 this.StopCoroutine("SubAlpha");
+                flags &= ~Flag.Damage;
                 this.player.SetSpriteColor(1.0f);
                 MyException.SetColor(damage_effect, 0);
                 StartCoroutine("Change");

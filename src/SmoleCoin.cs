@@ -22,6 +22,7 @@ public class SmoleCoin : BaseObject
 		collider.enabled = true;
 		collider.isTrigger = false;
 		MyException.SetGravity(rigidbody, true, RigidbodyConstraints.FreezePositionY);
+		MyException.SetColor(coin, 1f);
 	}
 
 	/// <summary>
@@ -45,7 +46,8 @@ public class SmoleCoin : BaseObject
 		// A coin that has landed waits 7 seconds, then blinks out.
 		if (!rigidbody.useGravity)
 		{
-			addtime += Time.deltaTime;
+			// While blinking, SubAlpha counts the time.
+			if (!delete) addtime += Time.deltaTime;
 			if(addtime >= 7 && !delete)
 			{
 				delete = true;

@@ -1,6 +1,6 @@
 //マスクver
 [System.Flags]
-public enum TagMask {
+public enum TagMask : long {
      /// <summary>
      /// One bit per tag, following TagName order, with Untagged at 0x01 rather than 0.
      /// </summary>
@@ -35,11 +35,7 @@ public enum TagMask {
 	 Adicon2		  = 0x10000000,
      Enemy            = 0x20000000,
      火               = 0x40000000,
-     /// <summary>
-     /// unchecked is needed because 0x80000000 is beyond int's range, and it becomes negative as
-     /// the sign bit.
-     /// </summary>
-     氷               = unchecked((int)0x80000000),
-     土               = 0x00000000,
-     風               = 0x00000000,
+     氷               = 0x80000000,
+     土               = 0x100000000,
+     風               = 0x200000000,
  }

@@ -248,6 +248,9 @@ public class Tutorial2 : MonoBehaviour {
     {
         skip.isEnabled = false;
         MyException.SetActive(text_window, false);
+        antique_shop.animation.Stop();
+        weapon.animation.Stop();
+        weapon_window.animation.Stop();
         StopAllCoroutines();
         StartCoroutine("TutorialFadeIn");
     }

@@ -61,6 +61,12 @@ public class AdTests
             Assert.Equal(Only(picked, true), Only(rand, true));
             Assert.Equal(string.Format(Sends, "", "", "", "", "", "", "ad shown: ImobileInterstitial|").Replace("||", "|"), Only(rand, false));
             Assert.Contains("android: com.amoad.amoadsdk.unity.WallPlugin.showWall(android.app.Activity)", rand);
+
+            // per-screen banner modes naming another network hide the banner that was set up
+            var other = run.Host("str:adEnable=adon", "str:BannerMode=nend", "str:TitleBannerMode=imobile", "str:ResultBannerMode=imobile", "Result", "wait:1.4",
+                "send:AdManager/TitleAdHideBanner", "send:AdManager/ResultAdHideBanner", "send:AdManager/SceanMove");
+            Assert.DoesNotContain("Exception", other);
+            Assert.Equal(2, Regex.Matches(other, "ad hidden: NendAdBanner").Count);
         }
     }
 
@@ -78,8 +84,10 @@ public class AdTests
             Assert.Contains("load " + run.Server.Url + "/escape_icon?aid=1&iconsize=31\n", phone);
             Assert.Contains("EscapeIconwebviewobject margins 512,1792,472,32", phone);
 
-            var again = run.Host("--screen", "1536x2048", "Title", "wait:0.1");
+            var again = run.Host("--screen", "1536x2048", "Title", "wait:0.1", "send:EscapeIconBase/iconDestory", "wait:0.1", "send:EscapeIconBase/EscapeIconDisp");
             Assert.Contains(Phone480, again);
+            // the destroyed icon view is built again, with the same query
+            Assert.Equal(2, Regex.Matches(again, Regex.Escape("EscapeIconwebviewobject load " + run.Server.Url + "/escape_icon?aid=1&iconsize=") + @"\d+\n").Count);
             Assert.DoesNotContain("getMetrics", again);
             Assert.DoesNotContain("GUI:", again);
 

@@ -67,7 +67,7 @@ public class ComponentTests
                 "send:FadeManager/SetFadeTexture", "dump", "send:FadeManager/HalfLoadLevel/0.5", "send:FadeManager/get_isFading", "wait:0.25", "dump",
                 "wait:0.3", "send:FadeManager/get_isFading", "dump", "send:FadeManager/SetHalfTexture/true", "dump",
                 "send:FadeManager/GraduallyBrightly/0.5", "wait:0.25", "dump", "wait:0.3", "send:FadeManager/get_isFading", "dump",
-                "send:FadeManager/SetFadeTexture", "send:FadeManager/LoadLevel/Title/0.5/0.26/black", "send:FadeManager/get_isFading", "wait:0.5", "dump", "wait:0.3");
+                "send:FadeManager/LoadLevel/Title/0.5/0.26/black", "send:FadeManager/get_isFading", "wait:0.5", "dump", "wait:0.3");
             var d = Dumps(o);
             Assert.Contains("sprite Fade = 黒\n", d[1]);
             Assert.Contains("returned: True", d[1]);

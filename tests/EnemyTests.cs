@@ -55,11 +55,13 @@ public class EnemyTests
         Assert.Contains("sprite Frame/Block56_182 = 火の魔導士移動", Play("S.f......./#", "wait:1", "send:Player/Jump", "send:Player/OnMove/Right",
             "wait:0.65", "send:Player/OffMove", "wait:1.5", "dump"));
 
-        // a coin back in the pool falls free again: the next death throws it sideways too
+        // a coin back in the pool falls free again: the next death throws it sideways too, shown though a pause ended its blink hidden
         o = Play(".i.S.....i/#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMove/Left", "send:Player/OffMove", "send:Player/OnMagic",
-            "wait:9.5", "send:Player/OnMove/Right", "send:Player/OffMove", "send:Player/OnMagic", "wait:1.8");
+            "wait:8.5", "send:GameManager/Pause", "wait:0.02", "send:GameManager/Pause", "wait:3", "send:Player/OnMove/Right", "send:Player/OffMove",
+            "send:Player/OnMagic", "wait:1.8");
         Assert.Equal(2, Regex.Matches(o, "sound: コイン出現").Count);
         Assert.DoesNotContain("position SmoleCoin(Clone) = (608, 396, 0)", o);
+        Assert.Contains("sprite SmoleCoin(Clone) = コイン\n", o);
 
         // a dragon (no stomp): 無効 and bounce; its contact (2) with knock-back; the sword's power 1
         o = Play("S.l......./#", "wait:1", "send:Player/Jump", "send:Player/OnMove/Right", "wait:0.9", "send:Player/OffMove", "dump",
@@ -75,7 +77,7 @@ public class EnemyTests
 
         // fire (power 2): 無効 on a spark ball (the ball vanishes), kills a mushroom whose coin blinks out after 7 s
         o = Play(".i.S..r....../#", "str:クリアステージ=01-4", "wait:0.6", "send:Player/OnMagic", "wait:0.8", "send:Player/OnMove/Left",
-            "send:Player/OffMove", "send:Player/OnMagic", "wait:1", "dump", "wait:6.5", "dump", "wait:1", "dump", "wait:0.02", "dump", "wait:2");
+            "send:Player/OffMove", "send:Player/OnMagic", "wait:1", "dump", "wait:6.5", "dump", "wait:1", "dump", "wait:0.02", "dump", "wait:3.5");
         d = Dumps(o);
         Assert.Contains("[   1.15] sound: 火球消滅\n[   1.40]", o);
         Assert.Contains("[   1.75] sound: 敵ダメージ\n[   1.77] sound: コイン出現", o);
@@ -141,6 +143,9 @@ public class EnemyTests
         Assert.Contains("[   6.47] sound: ダメージ", o);
         Assert.Single(Regex.Matches(d[1], "sprite Bone"));
         Assert.DoesNotContain("Bone", d[2]);
+        // a bone that flew its 7 s is thrown again from the pool
+        Assert.Equal(2, Regex.Matches(Dumps(Play("S....e......./#", "wait:7", "send:Player/OnMove/Right", "wait:3", "send:Player/OffMove", "wait:7.5", "dump"))[0],
+            "sprite Bone").Count);
 
         // at 0 HP it lies as bones 6 s, without score or coins, then walks again
         d = Dumps(o = Play("S.e<......./#", "str:武器Lv2=解放", "wait:1", "send:Player/OnAttack", "wait:0.5", "dump", "wait:5.5", "dump", "wait:0.3"));

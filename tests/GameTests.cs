@@ -6,7 +6,7 @@ using Xunit;
 public class GameTests
 {
     // Stages of 8 rows by 30 columns (rows given from the bottom, each padded with its last cell).
-    const string Ids = ".0 #1 S80 G19 h15 p16 M18 O21 o22 T23 I20 F25 H26 >29";
+    const string Ids = ".0 #1 W3 S80 G19 h15 p16 M18 O21 o22 T23 I20 F25 H26 >29";
     static readonly string Stages = string.Join("&",
         Stage("Stage01-1", "..S..hpoO.", "#"),
         Stage("Stage01-2", "........S.", "#"),
@@ -18,7 +18,8 @@ public class GameTests
         Stage("Stage03-4", "..S.oG.", "#.#"),
         Stage("Stage04-1", "..Sh.", "#"),
         Stage("Stage04-2", "..SM.p.", "#"),
-        Stage("Stage04-3", ".......S.", ".......#", "..H.....", "#"));
+        Stage("Stage04-3", ".......S.", ".......#", "..H.....", "#"),
+        Stage("Stage04-4", ".......S.", ".......#", "..H..W..", "#"));
 
     static string Stage(string name, params string[] rows)
     {
@@ -79,6 +80,8 @@ public class GameTests
             Assert.Contains("position Main Camera = (0, 0, 0)", d[2]);
             Assert.Contains("sprite Player = 魔王ジャンプ\nposition Player = (40, 478.5, 0)\n", d[3]);
             Assert.Contains("sprite Player = 魔王待機\nposition Player = (40, 416, 0)\n", d[4]);
+            // Left pressed while Right is still held turns the player left
+            Assert.Contains("position Player = (544, 416, 0)\n", Dumps(Play(run, "Stage01-2", "send:Player/OnMove/Right", "wait:0.5", "send:Player/OnMove/Left", "wait:0.5", "dump"))[0]);
 
             var floor = Dumps(Play(run, "Stage01-3", "dump", "wait:3"));
             Assert.Contains("position Player = (220, 416, 0)\n", floor[0]);
@@ -87,6 +90,9 @@ public class GameTests
             Assert.Contains("position Player = (286.7, 416, 0)\n", Dumps(Play(run, "Stage01-3 str:クリアステージ=01-4", "send:Player/OnMagic", "wait:1.5", "dump"))[0]);
             // the floor that moves sideways turns back after four cells
             Assert.Contains("position Player = (432, 480, 0)\n", Dumps(Play(run, "Stage04-3", "wait:3.5", "send:Player/OnMove/Left", "wait:0.3",
+                "send:Player/OffMove", "wait:1", "dump"))[0]);
+            // it turns back once at a wall and leaves it, so a player dropping there falls to the ground
+            Assert.Contains("position Player = (304, 416, 0)\n", Dumps(Play(run, "Stage04-4", "wait:3", "send:Player/OnMove/Left", "wait:1.1",
                 "send:Player/OffMove", "wait:1", "dump"))[0]);
 
             var lift = Dumps(Play(run, "Stage01-4", "dump", "wait:4.5", "dump", "wait:1"));
@@ -153,6 +159,9 @@ public class GameTests
             Assert.Matches("sound: 変身解除\n.*music: 平野", o);
             Assert.Contains("label HUD/HP = \"5\"\nlabel HUD/MP = \"5\"", d[4]);
             Assert.Equal(2, Regex.Matches(o, "sound: 変身解除").Count);
+            // transformed during the damage flash, the player can be hurt again after reverting
+            Assert.Contains("[   7.50] sound: ダメージ", Play(run, "Stage04-2", "send:Player/EnemyDamage/1", "send:Player/OnMove/Right", "wait:0.5",
+                "send:Player/OffMove", "wait:6", "send:Player/EnemyDamage/1"));
 
             Assert.Contains("label HUD/MP = \"5\"", Dumps(Play(run, "Stage01-1 str:クリアステージ=01-4", "send:Player/OnMagic", "wait:0.6",
                 "send:Player/OnMagic", "wait:0.6", "send:Player/OnMove/Right", "wait:2", "dump"))[0]);

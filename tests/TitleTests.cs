@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -31,6 +32,13 @@ public class TitleTests
             Assert.Equal(2, Regex.Matches(gone, "エラー : 404").Count); // the stage download and the login count
             Assert.Contains("music: タイトル", gone);
             Assert.Equal(Stages, File.ReadAllText(Path.Combine(run.Data, "StageData.txt")));
+
+            // a stage answer ending in '&' and a newline is saved as it came, and still loads
+            File.WriteAllText(run.StageFile, "Stage01-1=" + string.Join("$", Enumerable.Repeat("1-0,0,0", 240)) + "&\n");
+            run.Host("Title", "wait:1");
+            var game = run.Host("session:プレイステージ=Stage01-1", "Game", "wait:0.1");
+            Assert.DoesNotContain("Exception", game);
+            Assert.Contains("Log: Stage01-1\n", game);
         }
     }
 }

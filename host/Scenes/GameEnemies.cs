@@ -90,6 +90,7 @@ public static partial class Scenes
             Box(bone, 24f, 16f, true);
             bone.Add<Rigidbody>().isKinematic = true;
             skull.bone = bone.Add<EnemyAttack>();
+            skull.bone.speed = 100;
         }
         if (enemy is PoisonSpider spider)
             spider.yarn = Sprite(Build.Obj("Yarn", g, 0f, 48f), Sprites("糸"), "糸");

@@ -120,6 +120,7 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, due = Time.time + time });
         }
         internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && i.method == method); }
+        internal static void CancelInvoke(MonoBehaviour target, string method) { invokes.RemoveAll(i => i.target == target && i.method == method); }
 
         static void RunInvokes()
         {
