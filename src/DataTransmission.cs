@@ -60,10 +60,10 @@ public class DataTransmission : Singleton<DataTransmission> {
         data.Append("&version=");
         data.Append("104"); //アプリのバージョンコート
         data.Append("&username=");
-        data.Append(WWW.EscapeURL(PlayerPrefs.GetString("username", "名もなき魔王"))); // #noloc
+        data.Append(WWW.EscapeURL(PlayerPrefs.GetString("username", "名もなき魔王")));
         data.Append("&stage=");
         // Hyphens in the stage name become underscores, so "1-2" is sent as "1_2".
-        data.Append(Session.GetString("プレイステージ").Replace("-", "_"));     // #noloc
+        data.Append(Session.GetString("プレイステージ").Replace("-", "_"));
         data.Append("&rank=");
         data.Append(rank.ToString());
         data.Append("&cleartime=");

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class ObjectPool : Singleton<ObjectPool> {
 
     // ゲームオブジェクトのプールを保持するためのディクショナリー
-    private Dictionary<int, List<GameObject>> pooledGameObjects = new Dictionary<int, List<GameObject>>(); // #noloc
+    private Dictionary<int, List<GameObject>> pooledGameObjects = new Dictionary<int, List<GameObject>>();
 
 
     /// <summary>
