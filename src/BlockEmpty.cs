@@ -52,7 +52,7 @@ public class BlockEmpty : BaseCell
 		// the player passes through.
 		this.BlockID = 0;
 		this.CacheGameObject.tag = "Empty";
-		this.CacheGameObject.layer = 0;
+		this.CacheGameObject.layer = LayerName.Default;
 		this.collider.isTrigger = true;
 
 		if(this.anima)
@@ -69,7 +69,7 @@ public class BlockEmpty : BaseCell
 		// The ice block uses ID 20 on layer 10 and is solid.
 		this.BlockID = 20;
 		this.CacheGameObject.tag = "Ice";
-		this.CacheGameObject.layer = 10;
+		this.CacheGameObject.layer = LayerName.Ground;
 		this.collider.isTrigger = false;
 
         MyException.Enable(this.iceblock);

@@ -58,7 +58,7 @@ public class DataTransmission : Singleton<DataTransmission> {
         data.Append("&os=");
         data.Append("android");
         data.Append("&version=");
-        data.Append("104"); //アプリのバージョンコート
+        data.Append(Constans.バージョン); //アプリのバージョンコート
         data.Append("&username=");
         data.Append(WWW.EscapeURL(PlayerPrefs.GetString("username", "名もなき魔王")));
         data.Append("&stage=");

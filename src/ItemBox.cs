@@ -28,15 +28,15 @@ public class ItemBox : BaseObject
             var layer = contactpoint[i].otherCollider.gameObject.layer;
             // On layer 10 the box stops falling and turns into a fixed trigger that can be picked
             // up.
-            if (layer == 10)
+            if (layer == LayerName.Ground)
             {
-                gameObject.layer = 0;
+                gameObject.layer = LayerName.Default;
                 collider.isTrigger = true;
                 rigidbody.useGravity = false;
                 rigidbody.constraints = RigidbodyConstraints.FreezeAll;
                 break;
             }
-            if(layer == 12)
+            if(layer == LayerName.Wall)
             {
                 // On layer 12 the box bounces off along the contact normal at speed 100.
                 rigidbody.velocity = contactpoint[i].normal * 100f;

@@ -26,7 +26,7 @@ public class MagicFire : MagicBase
         }
 
         //壁にあたったら消滅
-        if(Physics.Linecast(Position,Position + CacheTransform.right * 24,1 << 10))
+        if(Physics.Linecast(Position,Position + CacheTransform.right * 24,LayerName.GroundMask))
         {
             IsEnable = false;
             AudioController.Play("火球消滅");

@@ -93,7 +93,7 @@ public class Mimic : EnemyBase
 			// 次移動する座標の下座標
 			Vector3 area_down = area + Vector3.down * 32f;
 			// 地面と接触しているか
-			if(Physics.Linecast(area, area_down, 1024))
+			if(Physics.Linecast(area, area_down, LayerName.GroundMask))
 			{
 				// The landing clip plays only when ground lies within 32 units below the point
 				// just behind it.

@@ -103,7 +103,7 @@ public class PoisonSpider : EnemyBase
 			// レイキャストした場所の座標が地面オブジェクトだったら出現する処理にいく
 			RaycastHit hit;
 			// Ground on layer 10 within 33 units below ends the descent early.
-			if (Physics.Linecast(Position, Position + Vector3.down * 33, out hit) && hit.collider != null && hit.collider.gameObject.layer == 10)
+			if (Physics.Linecast(Position, Position + Vector3.down * 33, out hit) && hit.collider != null && hit.collider.gameObject.layer == LayerName.Ground)
 			{
 				frame = 0;
 				down = false;

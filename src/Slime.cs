@@ -98,7 +98,7 @@ public class Slime : EnemyBase
         Vector3 area_down = area + Vector3.down * 32f;
         Vector3 area_right_down = area_right + Vector3.down * 32f;
         // 地面と接触しているか
-        if (Physics.Linecast(area, area_down, 1024) || Physics.Linecast(area_right, area_right_down, 1024))
+        if (Physics.Linecast(area, area_down, LayerName.GroundMask) || Physics.Linecast(area_right, area_right_down, LayerName.GroundMask))
         {
             if (!anima.IsPlaying(種類.ToString() + "移動"))
             {
@@ -153,7 +153,7 @@ public class Slime : EnemyBase
 					MyException.SetColor(anima.Sprite, 1f);
 					addtime = 0;
 					attacked = false;
-					CacheGameObject.layer = 11;
+					CacheGameObject.layer = LayerName.Enemy;
 				}
 			}
 		}
@@ -172,7 +172,7 @@ public class Slime : EnemyBase
 				if(contactPoints[i].otherCollider.tag == "PlayerFoot")
 				{
 					// Layer 21 and 0.7 alpha mark the hit state for the 2 seconds it lasts.
-					CacheGameObject.layer = 21;
+					CacheGameObject.layer = LayerName.GoldSlime;
 					MyException.SetColor(anima.Sprite, 0.7f);
 					attacked = true;
 					// The new direction is horizontal, toward the side the player is on.
@@ -194,7 +194,7 @@ public class Slime : EnemyBase
 			// A sword or fire touch sets the same hit state as a stomp.
 			if(other.tag == "剣" || other.tag == "火")
 			{
-				CacheGameObject.layer = 21;
+				CacheGameObject.layer = LayerName.GoldSlime;
 				MyException.SetColor(anima.Sprite, 0.7f);
 				attacked = true;
 				dir = player.Position.x > Position.x ? Vector3.right : Vector3.left;

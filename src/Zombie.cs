@@ -69,7 +69,7 @@ public class Zombie : EnemyBase
         // 次移動する座標の下座標
         Vector3 area_down = area + Vector3.down * 32f;
         // 地面と接触しているか
-        if (Physics.Linecast(area, area_down, 1024))
+        if (Physics.Linecast(area, area_down, LayerName.GroundMask))
         {
             if (!anima.IsPlaying(Params.name + "移動"))
             {
