@@ -27,8 +27,7 @@ public class DirMovingFloor : BaseCell
         var t = collision.collider.tag;
         if(t == "PlayerFoot")
         {
-            var j = collision.transform;
-            j.position += this.dir * Time.deltaTime * 50;
+            collision.transform.position += this.dir * Time.deltaTime * 50;
         }
     }
 

@@ -211,7 +211,7 @@ public class GameManager : Singleton<GameManager>
 			rank = "D";
 		}
 		Session.SetString("ランク", rank);
-		StartCoroutine(FadeIn(new Action(Result)));
+		StartCoroutine(FadeIn(Result));
 	}
 	
 	// ゲームオーバー処理
@@ -219,7 +219,7 @@ public class GameManager : Singleton<GameManager>
 	{
 		Session.SetBoolean("ステージクリア", false);
 		Session.SetInt("取得コイン", getcoin);
-		StartCoroutine(FadeIn(new Action(Result)));
+		StartCoroutine(FadeIn(Result));
 	}
 	
 	private void UIInit ()
@@ -299,13 +299,13 @@ public class GameManager : Singleton<GameManager>
 	{
 		StartCoroutine(
 			FadeIn(
-				new Action(()=>
+				()=>
 				{
 					if(アプリ種類 == Type.エディタ)
 						Application.LoadLevel("MapEditor");
 					else if(アプリ種類 == Type.ゲーム)
 						Application.LoadLevel("StageSelect");
-				})
+				}
 			)
 		);
 	}

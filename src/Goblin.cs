@@ -111,7 +111,7 @@ public class Goblin : EnemyBase
     {
 		// 次移動する座標
 		MyException.MyLineDrow(CacheGameObject, Position, Position + dir * size_x);
-		if (Physics.Linecast(Position, Position + dir * size_x, (int)reflect))
+		if (Physics.Linecast(Position, Position + dir * size_x, reflect))
 		{
 			// 反対方向を向く
 			Rotation = Quaternion.Euler(0f, Rotation.y == 0f ? 180 : 0, 0f);

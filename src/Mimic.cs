@@ -115,7 +115,7 @@ public class Mimic : EnemyBase
     {
 		// 次移動する座標
 		MyException.MyLineDrow(CacheGameObject, Position, Position + CacheTransform.right * size_x);
-		if (Physics.Linecast(Position, Position + CacheTransform.right * size_x, (int)reflect))
+		if (Physics.Linecast(Position, Position + CacheTransform.right * size_x, reflect))
 		{
 			// 反対方向を向く
 			Rotation = Quaternion.Euler(0f, Rotation.y == 0f ? 180 : 0, 0f);

@@ -387,7 +387,7 @@ public class OP : MonoBehaviour
 
 	private void AnimationEventTriggered (tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int clip_frame)
 	{
-		tk2dSpriteAnimationFrame frame = clip.GetFrame((int)clip_frame);
+		tk2dSpriteAnimationFrame frame = clip.GetFrame(clip_frame);
 		if(frame.eventInfo == "サンダー")
 			AudioController.Play("サンダー");
 	}

@@ -115,7 +115,7 @@ public class Slime : EnemyBase
     private void GroundCheck()
     {
         // The wall and cliff checks can both turn the slime in the same call.
-        if (Physics.Linecast(Position, Position + dir * size_x, (int)reflect))
+        if (Physics.Linecast(Position, Position + dir * size_x, reflect))
         {
             // 反対方向を向く
             Rotation = Quaternion.Euler(0f, Rotation.y == 0f ? 180 : 0, 0f);

@@ -56,7 +56,7 @@ public class Zombie : EnemyBase
         }
 
         // The wall probe reaches size_x along the walking direction.
-        if (Physics.Linecast(Position, Position + dir * size_x, (int)reflect))
+        if (Physics.Linecast(Position, Position + dir * size_x, reflect))
         {
             // 反対方向を向く
             Rotation = Quaternion.Euler(0f, Rotation.y == 0f ? 180 : 0, 0f);
