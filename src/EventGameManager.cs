@@ -83,13 +83,13 @@ public class EventGameManager : MonoBehaviour
 		// grants 5000 coins added to the session total.
 		string stage = Session.GetString ("プレイステージ", "04-4");
 		stage = stage.Replace ("Stage", string.Empty);
-		bool b = true;
+		bool is_orb = true;
 		string item;
 		switch(stage)
 		{
 			case "01-4": item = "火のオーブ"; break;
 			case "03-4": item = "氷のオーブ"; break;
-			default: b = false; item = "5000G";
+			default: is_orb = false; item = "5000G";
 				int count = Session.GetInt("取得コイン");
 				Session.SetInt("取得コイン", count + 5000);
 				break;
@@ -98,7 +98,7 @@ public class EventGameManager : MonoBehaviour
 		builder.Append(item);
 		builder.Append("を手に入れた");
 		get_text = builder.ToString();
-		if(b)
+		if(is_orb)
 			orb.SetSprite("オーブ(" + item.Replace("のオーブ", string.Empty) + ")");
 		else
 			orb.SetSprite("500G");

@@ -619,15 +619,15 @@ public class EventPlayer : BaseObject {
     void AnimationEventTriggered(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frame_no)
     {
         //アニメーションに設定したフレームのイベント
-        var eventInfo = clip.GetFrame(frame_no);
+        var frame = clip.GetFrame(frame_no);
         // An event frame named "終了" sends the player back to idle.
-        if (eventInfo.eventInfo == "終了")
+        if (frame.eventInfo == "終了")
         {
             player.AnimationPlay(animaname.待機);
         }
 
         //攻撃アニメーション終了時のイベント
-        else if (eventInfo.eventInfo == "アクション終了")
+        else if (frame.eventInfo == "アクション終了")
         {
         }
     }

@@ -187,10 +187,10 @@ public class GameManager : Singleton<GameManager>
 		// クリアタイム
 		Session.SetInt("クリアタイム", NGUIManager.Time);
 		// スコア
-		int _score = Session.GetInt("ダメージカウント", 0);
+		int _damage = Session.GetInt("ダメージカウント", 0);
 		// Example: 60 s, score 300, 2 damage gives 2000 - 600 + 300 - 200 = 1500, which is rank B
 		// because A needs more than 1500.
-		int _total = 2000 - NGUIManager.Time * 10 + score - _score * 100;
+		int _total = 2000 - NGUIManager.Time * 10 + score - _damage * 100;
 		Session.SetInt("スコア", _total);
 		// ランク
 		string rank = "D";

@@ -215,8 +215,8 @@ public class Player : BaseObject
 		//武器の状態
 		for (int i = 1; i < 5; ++i)
 		{
-			var key = PlayerPrefs.GetString("武器Lv" + (i + 1).ToString(), "非解放");
-			if (key == "解放")
+			var value = PlayerPrefs.GetString("武器Lv" + (i + 1).ToString(), "非解放");
+			if (value == "解放")
 			{
 				this.sword_lv = i;
 			}

@@ -132,14 +132,14 @@ public class StageGenerator : MonoBehaviour
         rightwall.position = new Vector3(cells[cells.Count - 1].Position.x + 32, 0, 0);
     }
 
-    private BaseCell BlockCreate(int row, int column, int count, int block_id, int rx, int ry, int rz)
+    private BaseCell BlockCreate(int x, int y, int count, int block_id, int rx, int ry, int rz)
     {
         BaseCell cell = PublicMethod.PrefabMake(blocks.ブロックの種類[0].Block[block_id]).GetComponent<BaseCell>();
         cell.CellID = count;
         cell.BlockID = block_id;
         cell.Parent = frame;
         // Each cell is 64 units wide, and rows run downward from the frame.
-        cell.LocalPosition = new Vector3(64 * row, -64 * column);
+        cell.LocalPosition = new Vector3(64 * x, -64 * y);
         cell.Init();
 		// Rote runs after Init, so Init sees the unrotated prefab.
 		cell.Rote(Quaternion.Euler(rx, ry, rz));

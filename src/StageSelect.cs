@@ -723,7 +723,7 @@ public class StageSelect : MonoBehaviour {
 	/// </summary>
 	public void OnWeaponBuyClick() {
 		var childs = shop_contents.contents.GetChildList ();
-		int num = 0;
+		int bought_index = 0;
 		for (int i = 0; i < childs.Count; i++) {
 						if (childs [i].name == shop_contents.ClickWeapon.name) {
 								shop_contents.label.text = "まいど！絶対に装備しちゃいけないよ";
@@ -734,12 +734,12 @@ public class StageSelect : MonoBehaviour {
 								MyException.SetActive (childs [i], false);
 								childs [i].parent = shop_contents.contents.transform.parent;
 								shop_contents.contents.Reposition ();
-								num = i;
+								bought_index = i;
 								break;
 						}
 				}
 		for (int i = 0; i < childs.Count; i++) {
-						if (i < num && PlayerPrefs.GetString ("武器" + childs [i].name, "非解放") == "非解放") {
+						if (i < bought_index && PlayerPrefs.GetString ("武器" + childs [i].name, "非解放") == "非解放") {
 								PlayerPrefs.SetString ("武器" + childs [i].name, "解放");
 								MyException.SetActive (childs [i], false);
 								childs [i].parent = shop_contents.contents.transform.parent;
