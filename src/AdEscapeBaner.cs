@@ -4,17 +4,17 @@ public class AdEscapeBaner : MonoBehaviour
 {
 	string UrlEscapeBanner;
 	private WebViewObject webViewObjectEscapeBaner;
-	int BannerSize_Y;
-	int BannerSize_x;
+	int BannerMargin_Y;
+	int BannerMargin_x;
 	
 void Awake ()
 {
 	// Side margin is half the width left over after the sprite is scaled to web pixels; at 720 px
 	// wide, a 320-unit sprite and ratio 1.5 gives (720 - 480) / 2 = 120.
-	BannerSize_x = (int)((Screen.width - this.GetComponent<tk2dSprite> ().GetUntrimmedBounds ().size.x * PlayerPrefs.GetFloat ("WebDpiRatio")) * 0.5f);
+	BannerMargin_x = (int)((Screen.width - this.GetComponent<tk2dSprite> ().GetUntrimmedBounds ().size.x * PlayerPrefs.GetFloat ("WebDpiRatio")) * 0.5f);
 	// The bottom margin takes everything below the sprite's scaled height, so the banner sits at
 	// the top edge.
-	BannerSize_Y = (int)(Screen.height - this.GetComponent<tk2dSprite> ().GetUntrimmedBounds ().size.y * PlayerPrefs.GetFloat ("WebDpiRatio"));
+	BannerMargin_Y = (int)(Screen.height - this.GetComponent<tk2dSprite> ().GetUntrimmedBounds ().size.y * PlayerPrefs.GetFloat ("WebDpiRatio"));
 }
 
 	// Use this for initialization
@@ -36,7 +36,7 @@ void Awake ()
 		
 		webViewObjectEscapeBaner.LoadURLWithData (UrlEscapeBanner);
 		
-		webViewObjectEscapeBaner.SetMargins (BannerSize_x, 0, BannerSize_x, BannerSize_Y);
+		webViewObjectEscapeBaner.SetMargins (BannerMargin_x, 0, BannerMargin_x, BannerMargin_Y);
 		webViewObjectEscapeBaner.SetVisibility (true);
 
 	}

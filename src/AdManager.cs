@@ -821,17 +821,17 @@ public class AdManager : Singleton<AdManager>
 			float Ydpi = metrics.Get<float> ("ydpi");	
 
 //インチで計算				
-			float widthDpmm = Xresolution / Xdpi ;
-			// Pixels divided by pixels-per-inch gives inches despite the names; 1080 px at 432 dpi
+			float widthInch = Xresolution / Xdpi ;
+			// Pixels divided by pixels-per-inch gives inches; 1080 px at 432 dpi
 			// is 2.5 inches.
-			float heightDpmm = Yresolution / Ydpi ;
+			float heightInch = Yresolution / Ydpi ;
 			 
 			// The diagonal in inches; 2.5 by 4.44 inches gives about 5.1, which is stored as
 			// Mobile.
-			double sizeDpm = Mathf.Sqrt( (widthDpmm * widthDpmm) + (heightDpmm * heightDpmm) ) ;
+			double sizeInch = Mathf.Sqrt( (widthInch * widthInch) + (heightInch * heightInch) ) ;
 
 			// Diagonals above 6.5 inches count as Tablet.
-			if (sizeDpm > 6.5) {
+			if (sizeInch > 6.5) {
 
 				PlayerPrefs.SetString ("Device", "Tablet");
 			} else {
